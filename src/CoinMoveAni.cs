@@ -7,6 +7,6 @@ public class CoinMoveAni : MonoBehaviour
 	{	
 		// This object's local target is the counter's local position, so both need the same parent
 		// space.
-		iTween.MoveTo (this.gameObject, iTween.Hash ("position", UIManager.getInstance().inGamePanelUI.posCoin.localPosition, "easeType", "easeInOutQuad", "loopType", "none", "time", .5f, "islocal", true));
+		iTween.MoveTo (this.gameObject, iTween.Hash ("position", UIManager.Instance.inGamePanelUI.posCoin.localPosition, "easeType", "easeInOutQuad", "loopType", "none", "time", .5f, "islocal", true));
 	}
 }

@@ -28,12 +28,12 @@ public class DailyBonusPanelUI : MonoBehaviour,IPointerClickHandler {
 		DateTimeOffset o = new DateTimeOffset(int.Parse(dateTime[0]),int.Parse(dateTime[1]),int.Parse(dateTime[2]),int.Parse(dateTime[3]),int.Parse(dateTime[4]),int.Parse(dateTime[5]),TimeSpan.Zero);
 		
 		// Counts above 5 go back to -1, so the next one-day step gives index 0.
-		if(DataPrefab.dailyDay>5)
+		if(DataPrefab.DailyCount>5)
 		{
 			DataPrefab.SaveDailyCount(-1);
 		}
 		// Two or more days away breaks the streak: back to day 0, which pays 400.
-		if((o-DataPrefab.dateTime).TotalDays>=2)
+		if((o-DataPrefab.TimeSubmit).TotalDays>=2)
 		{
 			DataPrefab.SaveDailyCount(0);
 			// Starts at 1, so slot 0 keeps its current look here.
@@ -47,21 +47,21 @@ public class DailyBonusPanelUI : MonoBehaviour,IPointerClickHandler {
 				dailyBonusBgs[i].GetChild(4).gameObject.SetActive(false);
 				dailyBonusBgs[i].GetComponent<Image>().sprite = dailyBonusSprites[0];
 			}	
-			dailyBonusBgs[DataPrefab.dailyDay].GetChild(3).gameObject.SetActive(true);
+			dailyBonusBgs[DataPrefab.DailyCount].GetChild(3).gameObject.SetActive(true);
 
-			dailyBonusBgs[DataPrefab.dailyDay].GetChild(2).gameObject.SetActive(true);
-			dailyBonusBgs[DataPrefab.dailyDay].GetComponent<Animator>().Play("dailyBonusAni");
+			dailyBonusBgs[DataPrefab.DailyCount].GetChild(2).gameObject.SetActive(true);
+			dailyBonusBgs[DataPrefab.DailyCount].GetComponent<Animator>().Play("dailyBonusAni");
 			dayBonus=0;
 		}else
 		{
 			// Between one and two days: advance one day; earlier slots show as claimed with sprite
 			// 1, today and later as pending.
-			if((o-DataPrefab.dateTime).TotalDays>=1)
+			if((o-DataPrefab.TimeSubmit).TotalDays>=1)
 			{
-				DataPrefab.SaveDailyCount(DataPrefab.dailyDay+1);
+				DataPrefab.SaveDailyCount(DataPrefab.DailyCount+1);
 				for(int i = 0;i<dailyBonusBgs.Length;i++)
 				{
-					if(i>=DataPrefab.dailyDay)
+					if(i>=DataPrefab.DailyCount)
 					{
 						dailyBonusBgs[i].GetChild(2).gameObject.SetActive(true);
 						dailyBonusBgs[i].GetChild(0).gameObject.SetActive(false);
@@ -83,10 +83,10 @@ public class DailyBonusPanelUI : MonoBehaviour,IPointerClickHandler {
 					}
 					
 				}
-				dailyBonusBgs[DataPrefab.dailyDay].GetChild(3).gameObject.SetActive(true);
-				dailyBonusBgs[DataPrefab.dailyDay].GetChild(2).gameObject.SetActive(true);
-				dayBonus = DataPrefab.dailyDay;
-				dailyBonusBgs[DataPrefab.dailyDay].GetComponent<Animator>().Play("dailyBonusAni");
+				dailyBonusBgs[DataPrefab.DailyCount].GetChild(3).gameObject.SetActive(true);
+				dailyBonusBgs[DataPrefab.DailyCount].GetChild(2).gameObject.SetActive(true);
+				dayBonus = DataPrefab.DailyCount;
+				dailyBonusBgs[DataPrefab.DailyCount].GetComponent<Animator>().Play("dailyBonusAni");
 			}
 		}
 		// Saved on every opening, so the next gap is measured from now, not from the last reward.
@@ -97,9 +97,9 @@ public class DailyBonusPanelUI : MonoBehaviour,IPointerClickHandler {
 	{
 		// dayBonus is set only in the two reward branches; otherwise it keeps its last value, 0 at
 		// first.
-		DataPrefab.SaveTotalCoin(DataPrefab.totalCoin+bonusCoins[dayBonus]);
-		UIManager.getInstance().inGamePanelUI.AddTotalCoin();
-		UIManager.getInstance().activeDailyBonusPanelUI(false);
+		DataPrefab.SaveTotalCoin(DataPrefab.TotalCoin+bonusCoins[dayBonus]);
+		UIManager.Instance.inGamePanelUI.AddTotalCoin();
+		UIManager.Instance.activeDailyBonusPanelUI(false);
 	}
 	public void OnPointerClick (PointerEventData eventData)
 	{

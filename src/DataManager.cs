@@ -53,6 +53,9 @@ public class DataManager
 
 	public static bool isEffect = false;
 	public static int countStartEffect = 0;
+	public static int index = 1;
+	public static bool openColorMobile;
+	public static int numDel;
 
 	public static void loadData()
 	{

@@ -29,6 +29,8 @@ public class DataPrefab {
 	private static DateTimeOffset _timeSubmit ;
 	private static int _dailyCount;
 	private static string _hexaCombo ="0,0,0";
+	public static int countFix;
+	public static int isBanner;
 
 	/// <summary>
 	/// Replaces every cached field with the stored value, or with that getter's default when the

@@ -9,7 +9,7 @@ public class DelPanelUI : MonoBehaviour,IPointerClickHandler {
 			// Backdrop clicks close the panel only while numDel is non-zero.
 			if(DataManager.numDel!=0)
 			{
-				UIManager.getInstance().activeColorChangePanelUI(false);
+				UIManager.Instance.activeColorChangePanelUI(false);
 			}
 		}
 	}

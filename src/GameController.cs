@@ -97,12 +97,12 @@ public class GameController : MonoBehaviour {
         isPlaying = false;
         // The current value is saved only when it beats the stored one. The coin total is saved on
         // every game over.
-        if (DataPrefab.ࡆ > DataPrefab.ࡈ) {
-            DataPrefab.SaveBestScore(DataPrefab.ࡆ);
+        if (DataPrefab.CurentScore > DataPrefab.BestScore) {
+            DataPrefab.SaveBestScore(DataPrefab.CurentScore);
         }
-        DataPrefab.SaveTotalCoin(DataPrefab.btm + DataPrefab.ࢳ);
-        UIManager.ࢂ.activeOverGameUI(true);
-        GoogleplaygamesService.ࡹ.callposthighscore();
+        DataPrefab.SaveTotalCoin(DataPrefab.TotalCoin + DataPrefab.CurentCoin);
+        UIManager.Instance.activeOverGameUI(true);
+        GoogleplaygamesService.API.callposthighscore();
     }
 
     void GameController_onPauseGame()
@@ -128,7 +128,7 @@ public class GameController : MonoBehaviour {
 	
 
 	void GameController_onStartGame(){
-        if (DataPrefab.btp) {
+        if (DataPrefab.Tutorial) {
             StartTutorial();
             return;
         }
@@ -155,7 +155,7 @@ public class GameController : MonoBehaviour {
         initTrianleAll();
 
         // The theme is applied again after the board is cleared, because it repaints empty cells.
-        setShowStype(DataPrefab.bto);
+        setShowStype(DataPrefab.StypeGame);
 
         for (int j = 0; j < highlightSprites.Length; j++)
         {
@@ -170,9 +170,9 @@ public class GameController : MonoBehaviour {
         DateTimeOffset currentDate = new DateTimeOffset(int.Parse(nowArr[0]), int.Parse(nowArr[1]), int.Parse(nowArr[2]), int.Parse(nowArr[3]), int.Parse(nowArr[4]), int.Parse(nowArr[5]), TimeSpan.Zero);
         // When a day or more has passed since the stored time, the daily bonus panel opens at game
         // start.
-        if ((currentDate - DataPrefab.ࢧ).TotalDays >= 1)
+        if ((currentDate - DataPrefab.TimeSubmit).TotalDays >= 1)
         {
-            UIManager.ࢂ.activeDailyBonusPanelUI(true);
+            UIManager.Instance.activeDailyBonusPanelUI(true);
         }
 
         DataManager.reset ();
@@ -183,19 +183,19 @@ public class GameController : MonoBehaviour {
     {
         // Missions are drawn without replacement. The drawn entry is removed from the list, so the
         // list must not be empty when this runs.
-        int  index= UnityEngine.Random.Range(0, DataManager.btl.Count);
-        DataManager.ࣆ = DataManager.ConvertEMissionToEMissionAt(index);
-        DataManager.btl.RemoveAt(index);
-        DataManager.ࣆ.ࣇ = 0;
-        UIManager.ࢂ.inGamePanelUI.ResetMissionLoad();
+        int  index= UnityEngine.Random.Range(0, DataManager.ListEMissionAt.Count);
+        DataManager.EMissionWork = DataManager.ConvertEMissionToEMissionAt(index);
+        DataManager.ListEMissionAt.RemoveAt(index);
+        DataManager.EMissionWork.currentValue = 0;
+        UIManager.Instance.inGamePanelUI.ResetMissionLoad();
     }
 
     public void letGoFinishTuto() {
-        if (DataPrefab.btp)
+        if (DataPrefab.Tutorial)
         {
-            TutorialScript.bcc.activeTutorialCompleteUI(false);
+            TutorialScript.instance.activeTutorialCompleteUI(false);
             StopTutorial();
-            DataPrefab.btp = false;
+            DataPrefab.Tutorial = false;
             DataPrefab.SaveTutorial(false);
         }
         onStartGameClick();
@@ -210,7 +210,7 @@ public class GameController : MonoBehaviour {
         isGameOver = false;
         isPaused = false;
         DataPrefab.reStartDataAll();
-        setShowStype(DataPrefab.bto);
+        setShowStype(DataPrefab.StypeGame);
         SoundManager.Play_Bg();
 	}
 
@@ -220,42 +220,42 @@ public class GameController : MonoBehaviour {
         // quits unless the shop is open, and it is ignored during the tutorial.
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            if (DataPrefab.btp) {
+            if (DataPrefab.Tutorial) {
                 return;
             }
-            if (UIManager.ࢂ.homePanelUI.gameObject.activeSelf)
+            if (UIManager.Instance.homePanelUI.gameObject.activeSelf)
             {
-                if (UIManager.ࢂ.shopPanelUI.gameObject.activeSelf)
+                if (UIManager.Instance.shopPanelUI.gameObject.activeSelf)
                 {
-                    UIManager.ࢂ.activeShopUI(false);
+                    UIManager.Instance.activeShopUI(false);
                 }
                 else {
                     Application.Quit();
                 }
             }
-            else if (UIManager.ࢂ.delPanelUI.gameObject.activeSelf)
+            else if (UIManager.Instance.delPanelUI.gameObject.activeSelf)
             {
-                UIManager.ࢂ.activeDelPanelUI(false);
-                UIManager.ࢂ.activeHammerPanelUI(false);
-                UIManager.ࢂ.activeColorChangePanelUI(false);
+                UIManager.Instance.activeDelPanelUI(false);
+                UIManager.Instance.activeHammerPanelUI(false);
+                UIManager.Instance.activeColorChangePanelUI(false);
             }
-            else if (UIManager.ࢂ.tutorialPanelUI.gameObject.activeSelf)
+            else if (UIManager.Instance.tutorialPanelUI.gameObject.activeSelf)
             {
-                UIManager.ࢂ.inGamePanelUI.btnHelpClick();
+                UIManager.Instance.inGamePanelUI.btnHelpClick();
             }
-            else if (UIManager.ࢂ.shopPanelUI.gameObject.activeSelf)
+            else if (UIManager.Instance.shopPanelUI.gameObject.activeSelf)
             {
-                UIManager.ࢂ.activeShopUI(false);
+                UIManager.Instance.activeShopUI(false);
             }
-            else if (UIManager.ࢂ.pausePanelUI.gameObject.activeSelf)
+            else if (UIManager.Instance.pausePanelUI.gameObject.activeSelf)
             {
-                UIManager.ࢂ.inGamePanelUI.btnPauseClick(false);
+                UIManager.Instance.inGamePanelUI.btnPauseClick(false);
             }
-            else if (UIManager.ࢂ.dailyBonusPanelUI.gameObject.activeSelf) {
-                UIManager.ࢂ.dailyBonusPanelUI.btnOk();
+            else if (UIManager.Instance.dailyBonusPanelUI.gameObject.activeSelf) {
+                UIManager.Instance.dailyBonusPanelUI.btnOk();
             }
             else {
-                UIManager.ࢂ.inGamePanelUI.btnPauseClick(true);
+                UIManager.Instance.inGamePanelUI.btnPauseClick(true);
             }
         }
     }
@@ -306,9 +306,9 @@ public class GameController : MonoBehaviour {
         }
         Transform parrent = gridPos[id];
         Transform prefab = Instantiate(trianlePrefabs[index], gridPos[0].position, Quaternion.identity, parrent).GetComponent<Transform>();
-        prefab.GetComponent<TrianleController>().ࢥ = id;
+        prefab.GetComponent<TrianleController>().index = id;
         // Icons on new pieces are hidden to follow the saved show-icon setting.
-        if (!DataPrefab.ࢡ)
+        if (!DataPrefab.ShowIcon)
         {
             Trianle[] tri = prefab.GetComponentsInChildren<Trianle>();
 
@@ -318,7 +318,7 @@ public class GameController : MonoBehaviour {
             }
         }
 
-        gridPos[id].GetComponent<TrianleRotation>().ࢡ = 0;
+        gridPos[id].GetComponent<TrianleRotation>().Rotation1 = 0;
 
         StartCoroutine(MoveToPosition(prefab, gridPos[id], t));
 
@@ -331,8 +331,8 @@ public class GameController : MonoBehaviour {
     {
         Transform parrent = gridPos[parrentIndex];
         Transform prefab = Instantiate(trianlePrefabs[index], gridPos[0].position, Quaternion.identity, parrent).GetComponent<Transform>();
-        prefab.GetComponent<TrianleController>().ࢥ = parrentIndex;
-        if (!DataPrefab.ࢡ)
+        prefab.GetComponent<TrianleController>().index = parrentIndex;
+        if (!DataPrefab.ShowIcon)
         {
             Trianle[] tri = prefab.GetComponentsInChildren<Trianle>();
 
@@ -342,7 +342,7 @@ public class GameController : MonoBehaviour {
             }
         }
 
-        gridPos[parrentIndex].GetComponent<TrianleRotation>().ࢡ = 0;
+        gridPos[parrentIndex].GetComponent<TrianleRotation>().Rotation1 = 0;
 
         StartCoroutine(MoveToPosition(prefab, gridPos[parrentIndex], t));
     }
@@ -385,10 +385,10 @@ public class GameController : MonoBehaviour {
             // More than one hexagon shows the combo talk bubble. More than two also posts to the
             // combo leaderboards below.
             if (nodesWin.Count >1) {
-                UIManager.ࢂ.inGamePanelUI.setTalkShow(nodesWin.Count);
+                UIManager.Instance.inGamePanelUI.setTalkShow(nodesWin.Count);
             }
 
-            if (!DataPrefab.btp) {
+            if (!DataPrefab.Tutorial) {
                 StopCoroutine("waitAddScore");
                 // The delay is 0.25 s per hexagon, which is a little longer than the 0.2 s per
                 // hexagon the effect coroutine waits. Scoring and the slot shift therefore land
@@ -406,8 +406,8 @@ public class GameController : MonoBehaviour {
             {
                 leaderboard(nodesWin.Count);
             }
-            if (!missionInfoShown && !DataPrefab.btp) {
-                UIManager.ࢂ.inGamePanelUI.ShowMissionInfo();
+            if (!missionInfoShown && !DataPrefab.Tutorial) {
+                UIManager.Instance.inGamePanelUI.ShowMissionInfo();
                 missionInfoShown = true;
             }
         }
@@ -415,12 +415,12 @@ public class GameController : MonoBehaviour {
         {
             // A move that completes nothing still shifts the tray right away. With a win, the
             // shift happens inside waitAddScore after the delay.
-            posChange(DataManager.ayg);
+            posChange(DataManager.index);
         }
     }
 
     void leaderboard(int index) {
-        string[] combo = DataPrefab.btu.Split(',');
+        string[] combo = DataPrefab.HexaCombo.Split(',');
         // The saved string holds three comma-separated counts for 3, 4 and 5 hexagon combos.
         // Combos of six or more are saved back unchanged and posted nowhere.
         int hexa3 = int.Parse(combo[0]);
@@ -444,13 +444,13 @@ public class GameController : MonoBehaviour {
         switch (index)
         {
             case 3:
-                GoogleplaygamesService.ࡹ.callpostcombo3(hexa3);
+                GoogleplaygamesService.API.callpostcombo3(hexa3);
                 break;
             case 4:
-                GoogleplaygamesService.ࡹ.callpostcombo4(hexa4);
+                GoogleplaygamesService.API.callpostcombo4(hexa4);
                 break;
             case 5:
-                GoogleplaygamesService.ࡹ.callpostcombo5(hexa5);
+                GoogleplaygamesService.API.callpostcombo5(hexa5);
                 break;
             default:
                 break;
@@ -483,7 +483,7 @@ public class GameController : MonoBehaviour {
                     hexaEffect.GetChild(i).GetComponent<SpriteRenderer>().color = Color.white;
                 }
                 else {
-                    hexaEffect.GetChild(i).GetComponent<SpriteRenderer>().color = DataManager.ayc[id];
+                    hexaEffect.GetChild(i).GetComponent<SpriteRenderer>().color = DataManager.listColor[id];
                 }
             }
 
@@ -496,10 +496,10 @@ public class GameController : MonoBehaviour {
 			destroyBgNext (nodesWin[j].grids);
 
 			if (nodesWin.Count > 2 && isWin) {
-				UIManager.ࢂ.inGamePanelUI.intanceBoomMakeEffect (nodesWin[j].transform.position);
+				UIManager.Instance.inGamePanelUI.intanceBoomMakeEffect (nodesWin[j].transform.position);
 			}
 			if (nodesWin.Count > 1 && isWin) {
-				UIManager.ࢂ.inGamePanelUI.intanceSpecially (nodesWin[j].transform.position);
+				UIManager.Instance.inGamePanelUI.intanceSpecially (nodesWin[j].transform.position);
             }
             yield return new WaitForSeconds(0.2f);
         }
@@ -509,62 +509,62 @@ public class GameController : MonoBehaviour {
         yield return new WaitForSeconds(t);
         // The award grows with the square of the number of hexagons finished in one move. One
         // hexagon gives 60, two give 240 and three give 540.
-        DataPrefab.ࡆ += 60 * nodesWin.Count * nodesWin.Count;
+        DataPrefab.CurentScore += 60 * nodesWin.Count * nodesWin.Count;
         // This counter uses the same square rule at 10 per unit, so three hexagons add 90.
-        DataPrefab.ࢳ += 10 * nodesWin.Count * nodesWin.Count;
-        UIManager.ࢂ.inGamePanelUI.AddScore(60 * nodesWin.Count * nodesWin.Count);
+        DataPrefab.CurentCoin += 10 * nodesWin.Count * nodesWin.Count;
+        UIManager.Instance.inGamePanelUI.AddScore(60 * nodesWin.Count * nodesWin.Count);
 
         if (nodesWin.Count > 1)
         {
-            UIManager.ࢂ.inGamePanelUI.setAddSpecial(nodesWin.Count / 6.0f);
+            UIManager.Instance.inGamePanelUI.setAddSpecial(nodesWin.Count / 6.0f);
         }
         if (nodesWin.Count > 2)
         {
-            UIManager.ࢂ.inGamePanelUI.setAddBoomLoad(0.333333f);
+            UIManager.Instance.inGamePanelUI.setAddBoomLoad(0.333333f);
         }
 
-        posChange(DataManager.ayg);
-        switch (DataManager.ࣆ.ࡃ)
+        posChange(DataManager.index);
+        switch (DataManager.EMissionWork.sign)
         {
             case "mission1":
-                if (nodesWin.Count == 2 && !DataManager.ࣆ.ࡍ)
+                if (nodesWin.Count == 2 && !DataManager.EMissionWork.accomplished)
                 {
-                    DataManager.ࣆ.ࣇ++;
-                    UIManager.ࢂ.inGamePanelUI.UpdateMissionLoad();
-                    if (DataManager.ࣆ.ࣇ == DataManager.ࣆ.ࢵ)
+                    DataManager.EMissionWork.currentValue++;
+                    UIManager.Instance.inGamePanelUI.UpdateMissionLoad();
+                    if (DataManager.EMissionWork.currentValue == DataManager.EMissionWork.targetValuer)
                     {
                         missionComplete();
                     }
                 }
                 break;
             case "mission2":
-                if (nodesWin.Count == 3 && !DataManager.ࣆ.ࡍ)
+                if (nodesWin.Count == 3 && !DataManager.EMissionWork.accomplished)
                 {
-                    DataManager.ࣆ.ࣇ++;
-                    UIManager.ࢂ.inGamePanelUI.UpdateMissionLoad();
-                    if (DataManager.ࣆ.ࣇ == DataManager.ࣆ.ࢵ)
+                    DataManager.EMissionWork.currentValue++;
+                    UIManager.Instance.inGamePanelUI.UpdateMissionLoad();
+                    if (DataManager.EMissionWork.currentValue == DataManager.EMissionWork.targetValuer)
                     {
                         missionComplete();
                     }
                 }
                 break;
             case "mission3":
-                if (nodesWin.Count == 4 && !DataManager.ࣆ.ࡍ)
+                if (nodesWin.Count == 4 && !DataManager.EMissionWork.accomplished)
                 {
-                    DataManager.ࣆ.ࣇ++;
-                    UIManager.ࢂ.inGamePanelUI.UpdateMissionLoad();
-                    if (DataManager.ࣆ.ࣇ == DataManager.ࣆ.ࢵ)
+                    DataManager.EMissionWork.currentValue++;
+                    UIManager.Instance.inGamePanelUI.UpdateMissionLoad();
+                    if (DataManager.EMissionWork.currentValue == DataManager.EMissionWork.targetValuer)
                     {
                         missionComplete();
                     }
                 }
                 break;
             case "mission4":
-                if (nodesWin.Count == 5 && !DataManager.ࣆ.ࡍ)
+                if (nodesWin.Count == 5 && !DataManager.EMissionWork.accomplished)
                 {
-                    DataManager.ࣆ.ࣇ++;
-                    UIManager.ࢂ.inGamePanelUI.UpdateMissionLoad();
-                    if (DataManager.ࣆ.ࣇ == DataManager.ࣆ.ࢵ)
+                    DataManager.EMissionWork.currentValue++;
+                    UIManager.Instance.inGamePanelUI.UpdateMissionLoad();
+                    if (DataManager.EMissionWork.currentValue == DataManager.EMissionWork.targetValuer)
                     {
                         missionComplete();
                     }
@@ -577,11 +577,11 @@ public class GameController : MonoBehaviour {
 
     public void missionComplete() {
         Invoke("checkMissionCompleteAni", 0.5f);
-        DataManager.ࣆ.ࡍ = true;
+        DataManager.EMissionWork.accomplished = true;
     }
 
     void checkMissionCompleteAni() {
-        UIManager.ࢂ.inGamePanelUI.missionCompleteAni();
+        UIManager.Instance.inGamePanelUI.missionCompleteAni();
     }
 
     public void setBgNext(Grid[] placedGrids){
@@ -610,7 +610,7 @@ public class GameController : MonoBehaviour {
 				// Every neighbour found gets the colour of the first placed grid, so all grids
 				// passed in are expected to share one colour. An empty array leaves nothing
 				// tinted.
-				posNexts [i].GetComponent<SpriteRenderer> ().color = DataManager.ayc [placedGrids[0].colorIndex];
+				posNexts [i].GetComponent<SpriteRenderer> ().color = DataManager.listColor [placedGrids[0].colorIndex];
 			}
 		}
 	}
@@ -638,17 +638,17 @@ public class GameController : MonoBehaviour {
         nodes.Add(hexaNodes[id]);
         StopCoroutine("waitIntanceMakeHexaEffect");
         StartCoroutine(waitIntanceMakeHexaEffect (nodes, false));
-        DataPrefab.ࡆ += 60;
-        DataPrefab.ࢳ += 10;
-        UIManager.ࢂ.inGamePanelUI.AddScore(60);
+        DataPrefab.CurentScore += 60;
+        DataPrefab.CurentCoin += 10;
+        UIManager.Instance.inGamePanelUI.AddScore(60);
 	}
 
     public void doBoom(int id) {
         undoPosition = Vector2.zero;
         StopCoroutine("waitIntanceMakeHexaEffect");
         StartCoroutine(waitIntanceMakeHexaEffect (grids [id].nodes.ToList(), false));
-        DataPrefab.ࡆ += 100;
-        UIManager.ࢂ.inGamePanelUI.AddScore(100);
+        DataPrefab.CurentScore += 100;
+        UIManager.Instance.inGamePanelUI.AddScore(100);
     }
 
     List<Node> checkHexa(Grid grid){
@@ -674,7 +674,7 @@ public class GameController : MonoBehaviour {
 
         // Undo needs enough coins and a stored position. Any completed hexagon, hammer or boom
         // resets the position to zero, which blocks undo after them.
-        if (DataPrefab.btm >= DataPrefab.ࠕ && undoPosition != Vector3.zero)
+        if (DataPrefab.TotalCoin >= DataPrefab.Undo && undoPosition != Vector3.zero)
         {
             for (int j = 0; j < lastPlacedGrids.Length; j++)
             {
@@ -687,13 +687,13 @@ public class GameController : MonoBehaviour {
             for (int i = 1; i <= undoSlot; i++)
             {
                 Transform prefabCur = gridPos[i].GetChild(1);
-                prefabCur.GetComponent<TrianleController>().ࢥ = i - 1;
-                gridPos[i - 1].GetComponent<TrianleRotation>().ࢡ = gridPos[i].GetComponent<TrianleRotation>().ࢡ;
+                prefabCur.GetComponent<TrianleController>().index = i - 1;
+                gridPos[i - 1].GetComponent<TrianleRotation>().Rotation1 = gridPos[i].GetComponent<TrianleRotation>().Rotation1;
                 StartCoroutine(MoveToPosition(prefabCur, gridPos[i - 1], 0.2f));
             }
             Transform prefab = Instantiate(trianlePrefabs[undoPrefabIndex], undoPosition, Quaternion.Euler(new Vector3(0, 0, undoRotation))).GetComponent<Transform>();
             StartCoroutine(MoveToPosition(prefab, gridPos[undoSlot], 0.5f));
-            if (!DataPrefab.ࢡ)
+            if (!DataPrefab.ShowIcon)
             {
                 Trianle[] tri = prefab.GetComponentsInChildren<Trianle>();
 
@@ -711,23 +711,23 @@ public class GameController : MonoBehaviour {
                 prefab.GetComponent<TrianleController>().rotation();
             }
             gridPos[undoSlot].GetComponent<TrianleRotation>().rotation = undoRotation;
-            prefab.GetComponent<TrianleController>().ࢥ = undoSlot;
+            prefab.GetComponent<TrianleController>().index = undoSlot;
             prefab.GetComponent<TrianleController>().setColor(undoColorIndex);
 
             // The price is charged before it doubles, so successive undos cost p, 2p, 4p and so
             // on. For example, 10, then 20, then 40.
-            DataPrefab.SaveTotalCoin(DataPrefab.btm - DataPrefab.ࠕ);
+            DataPrefab.SaveTotalCoin(DataPrefab.TotalCoin - DataPrefab.Undo);
 
-            UIManager.ࢂ.inGamePanelUI.AddTotalCoin();
-            DataPrefab.SaveUndoPrice(DataPrefab.ࠕ * 2);
-            UIManager.ࢂ.inGamePanelUI.setUndoText(DataPrefab.ࠕ);
+            UIManager.Instance.inGamePanelUI.AddTotalCoin();
+            DataPrefab.SaveUndoPrice(DataPrefab.Undo * 2);
+            UIManager.Instance.inGamePanelUI.setUndoText(DataPrefab.Undo);
         }
 	}
 
 	public void posChange(int count){
         // During the tutorial the tray is arranged by each lesson step, so the normal shift is
         // skipped.
-        if (DataPrefab.btp) {
+        if (DataPrefab.Tutorial) {
             return;
         }
 		int f = 0;
@@ -741,14 +741,14 @@ public class GameController : MonoBehaviour {
 		}
         // While either of these in-game flags is set, pieces shift only from slot 1 upward and
         // nothing new is spawned.
-        if (UIManager.ࢂ.inGamePanelUI.ࢪ ||UIManager.ࢂ.inGamePanelUI.bvn) {
+        if (UIManager.Instance.inGamePanelUI.WasLoadSpecial ||UIManager.Instance.inGamePanelUI.WasLoadBoom) {
             for (int i = count; i > 1; i--)
             {
                 // Child 0 of every slot is the slot's own sprite, and child 1 is the piece sitting
                 // in it.
                 Transform prefabCur = gridPos[i-1].GetChild(1);
-                prefabCur.GetComponent<TrianleController>().ࢥ = i;
-                gridPos[i].GetComponent<TrianleRotation>().ࢡ = gridPos[i - 1].GetComponent<TrianleRotation>().ࢡ;
+                prefabCur.GetComponent<TrianleController>().index = i;
+                gridPos[i].GetComponent<TrianleRotation>().Rotation1 = gridPos[i - 1].GetComponent<TrianleRotation>().Rotation1;
                 StartCoroutine(MoveToPosition(prefabCur, gridPos[i], 0.2f));
             }
         }
@@ -757,8 +757,8 @@ public class GameController : MonoBehaviour {
             for (int i = count; i > f; i--)
             {
                 Transform prefabCur = gridPos[i - 1].GetChild(1);
-                prefabCur.GetComponent<TrianleController>().ࢥ = i;
-                gridPos[i].GetComponent<TrianleRotation>().ࢡ = gridPos[i - 1].GetComponent<TrianleRotation>().ࢡ;
+                prefabCur.GetComponent<TrianleController>().index = i;
+                gridPos[i].GetComponent<TrianleRotation>().Rotation1 = gridPos[i - 1].GetComponent<TrianleRotation>().Rotation1;
                 StartCoroutine(MoveToPosition(prefabCur, gridPos[i], 0.2f));
             }
 
@@ -790,7 +790,7 @@ public class GameController : MonoBehaviour {
         {
             gridPos[i].GetChild(0).gameObject.SetActive(show);
             TrianleRotation prefab = gridPos[i].GetComponent<TrianleRotation>();
-            prefab.ࡳ = show;
+            prefab.del = show;
             SpriteRenderer[] child = null;
             child = gridPos[i].GetComponentsInChildren<SpriteRenderer>();
             if (child != null)
@@ -817,18 +817,18 @@ public class GameController : MonoBehaviour {
         // The colour picker is hidden on both enter and exit. It opens only after a piece is
         // chosen.
         colorChangePanel.gameObject.SetActive(false);
-        DataManager.ࢴ = active;
-        DataManager.ࢲ = 0;
+        DataManager.openColorMobile = active;
+        DataManager.numDel = 0;
         for (int i = 1; i < gridPos.Length; i++)
         {
             TrianleRotation prefab = gridPos[i].GetComponent<TrianleRotation>();
-            prefab.ࠄ = false;
+            prefab.ChangeColor = false;
             TrianleController trian = prefab.GetComponentInChildren<TrianleController>();
             // Pieces with ids 10 and 11 are left out of the colour change and stay unselectable.
             if (trian._id != 10 && trian._id != 11)
             {
-                prefab.ࠔ = !active;
-                prefab.ࠄ = true;
+                prefab.CheckMobileChange = !active;
+                prefab.ChangeColor = true;
                 SpriteRenderer[] child = null;
                 child = gridPos[i].GetComponentsInChildren<SpriteRenderer>();
                 if (child != null)
@@ -864,10 +864,10 @@ public class GameController : MonoBehaviour {
         TrianleController trian = gridPos[cid].GetComponentInChildren<TrianleController>();
         // The colour the piece already has is shown at alpha 100/255, and its collider is turned
         // off so it cannot be chosen again.
-        c[trian.ࡦ - 1].GetComponent<SpriteRenderer>().color = new Color(c[trian.ࡦ - 1].GetComponent<SpriteRenderer>().color.r, c[trian.ࡦ - 1].GetComponent<SpriteRenderer>().color.g, c[trian.ࡦ - 1].GetComponent<SpriteRenderer>().color.b, 100 / 255.0f);
-        c[trian.ࡦ - 1].GetComponent<CircleCollider2D>().enabled = false;
+        c[trian.Color - 1].GetComponent<SpriteRenderer>().color = new Color(c[trian.Color - 1].GetComponent<SpriteRenderer>().color.r, c[trian.Color - 1].GetComponent<SpriteRenderer>().color.g, c[trian.Color - 1].GetComponent<SpriteRenderer>().color.b, 100 / 255.0f);
+        c[trian.Color - 1].GetComponent<CircleCollider2D>().enabled = false;
 
-        DataManager.ࢲ = cid;
+        DataManager.numDel = cid;
         for (int i = 1; i < gridPos.Length; i++)
         {
             SpriteRenderer[] child = null;
@@ -877,7 +877,7 @@ public class GameController : MonoBehaviour {
                 if (i == cid)
                 {
                     TrianleRotation prefab = gridPos[i].GetComponent<TrianleRotation>();
-                    prefab.ࠄ = true;
+                    prefab.ChangeColor = true;
 
                     for (int j = 0; j < child.Length; j++)
                     {
@@ -887,7 +887,7 @@ public class GameController : MonoBehaviour {
                 else
                 {
                     TrianleRotation prefab = gridPos[i].GetComponent<TrianleRotation>();
-                    prefab.ࠄ = false;
+                    prefab.ChangeColor = false;
                     for (int j = 0; j < child.Length; j++)
                     {
                         child[j].sortingLayerName = "Default";
@@ -907,7 +907,7 @@ public class GameController : MonoBehaviour {
         }
         // With an empty board the hammer panel never opens, because there is nothing to remove.
         if (hasColor) {
-            UIManager.ࢂ.delPanelUI.gameObject.SetActive(show);
+            UIManager.Instance.delPanelUI.gameObject.SetActive(show);
             SpriteRenderer[] child = null;
             child = gridBg.GetComponentsInChildren<SpriteRenderer>();
             if (show) {
@@ -926,7 +926,7 @@ public class GameController : MonoBehaviour {
             for (int i = 1; i < gridPos.Length; i++)
             {
                 TrianleRotation prefab = gridPos[i].GetComponent<TrianleRotation>();
-                prefab.bva = show;
+                prefab.ChaangeOrbit = show;
             }
             for (int i = 0; i < grids.Length; i++)
             {
@@ -942,7 +942,7 @@ public class GameController : MonoBehaviour {
         for (int i = 1; i < gridPos.Length; i++)
         {
             TrianleRotation prefab = gridPos[i].GetComponent<TrianleRotation>();
-            prefab.bvb = bool1;
+            prefab.GameOver = bool1;
         }
     }
 
@@ -968,13 +968,13 @@ public class GameController : MonoBehaviour {
     }
 
     public void setShowIcon() {
-        DataPrefab.ࢡ = !DataPrefab.ࢡ;
-        DataPrefab.SaveShowIcon(DataPrefab.ࢡ);
+        DataPrefab.ShowIcon = !DataPrefab.ShowIcon;
+        DataPrefab.SaveShowIcon(DataPrefab.ShowIcon);
         for (int i = 0; i < grids.Length; i++)
         {
             if (grids[i].colorIndex != -1)
             {
-                gridBg.showIcon(i, DataPrefab.ࢡ);
+                gridBg.showIcon(i, DataPrefab.ShowIcon);
             }
         }
         for (int i = 1; i < gridPos.Length; i++)
@@ -987,7 +987,7 @@ public class GameController : MonoBehaviour {
                     // Some triangle prefabs have no icon child, so they are skipped instead of
                     // read at index 0.
                     if(tri[j].transform.childCount!=0)
-                        tri[j].transform.GetChild(0).gameObject.SetActive(DataPrefab.ࢡ);
+                        tri[j].transform.GetChild(0).gameObject.SetActive(DataPrefab.ShowIcon);
                 }
             }
         }
@@ -1041,7 +1041,7 @@ public class GameController : MonoBehaviour {
                 gridBg.setColor(i,0);
             }
         }
-        UIManager.ࢂ.setGameStypeUI(id);
+        UIManager.Instance.setGameStypeUI(id);
     }
 
     public void setLayoutBoom(bool bytrue) {
@@ -1258,10 +1258,10 @@ public class GameController : MonoBehaviour {
     }
 
     void StartTutorial() {
-        if (DataPrefab.btp) {
-            UIManager.ࢂ.activeInGamePanelUI(false);
-            UIManager.ࢂ.activeHomePanelUI(false);
-            UIManager.ࢂ.tutorialStartPanelUI.gameObject.SetActive(true);
+        if (DataPrefab.Tutorial) {
+            UIManager.Instance.activeInGamePanelUI(false);
+            UIManager.Instance.activeHomePanelUI(false);
+            UIManager.Instance.tutorialStartPanelUI.gameObject.SetActive(true);
             // The tutorial offers only the middle slot, so slots 1 and 3 are hidden until
             // StopTutorial.
             gridPos[1].gameObject.SetActive(false);
@@ -1272,7 +1272,7 @@ public class GameController : MonoBehaviour {
     }
 
     void StopTutorial() {
-        UIManager.ࢂ.activeInGamePanelUI(true);
+        UIManager.Instance.activeInGamePanelUI(true);
         gridPos[1].gameObject.SetActive(true);
         gridPos[3].gameObject.SetActive(true);
         // 54 is the board's grid count and is assumed to match grids.Length.
@@ -1291,7 +1291,7 @@ public class GameController : MonoBehaviour {
 
     void Tutorial(int id)
     {
-        UIManager.ࢂ.tutorialStartPanelUI.showText(id);
+        UIManager.Instance.tutorialStartPanelUI.showText(id);
         if (id == 1)
         {
             for (int j = 0; j < 54; j++)
@@ -1320,7 +1320,7 @@ public class GameController : MonoBehaviour {
                 setBgNext(gs.ToArray());
             }
             initTrianle(2, 1, 0.35f);
-            TutorialScript.bcc.Play_Hand_Tutorial1();
+            TutorialScript.instance.Play_Hand_Tutorial1();
         }
         else if (id == 2)
         {
@@ -1358,10 +1358,10 @@ public class GameController : MonoBehaviour {
                 setBgNext(gs2.ToArray());
             }
             initTrianle(2, 2, 0.35f);
-            TutorialScript.bcc.Play_Hand_Tutorial2();
+            TutorialScript.instance.Play_Hand_Tutorial2();
             // Together these two lines start the step-2 piece turned so that it needs the rotation
             // gesture to fit.
-            gridPos[2].GetComponent<TrianleRotation>().ࢡ = -240;
+            gridPos[2].GetComponent<TrianleRotation>().Rotation1 = -240;
             gridPos[2].GetChild(1).rotation = Quaternion.Euler(new Vector3(0,0, 120));
         }
         else if (id == 3) {
@@ -1390,12 +1390,12 @@ public class GameController : MonoBehaviour {
                 setBgNext(gs.ToArray());
             }
             initTrianle(2, 1, 0.35f);
-            TutorialScript.bcc.Play_Hand_Tutorial3();
+            TutorialScript.instance.Play_Hand_Tutorial3();
         }
         else
         {
-            UIManager.ࢂ.tutorialStartPanelUI.gameObject.SetActive(false);
-            TutorialScript.bcc.activeTutorialCompleteUI(true);
+            UIManager.Instance.tutorialStartPanelUI.gameObject.SetActive(false);
+            TutorialScript.instance.activeTutorialCompleteUI(true);
         }
     }
 

@@ -81,7 +81,7 @@ public class GoogleplaygamesService : MonoBehaviour
     public void callposthighscore()
     {   //< begin function callposthighscore
         // The result is ignored, so a failed post is silently lost.
-        Social.ReportScore(DataPrefab.hs, "LEADERBOARD_ID_HIGHSCORE", (bool success) =>
+        Social.ReportScore(DataPrefab.BestScore, "LEADERBOARD_ID_HIGHSCORE", (bool success) =>
         {
         });
     } //< end function callposthighscore

@@ -14,7 +14,7 @@ public class GridBg : MonoBehaviour
 	{
 		for(int i = 0 ; i<bos.Length;i++)
 		{
-			if(DataPrefab.hasIcon)
+			if(DataPrefab.ShowIcon)
 			{
 				bos[i].GetChild(0).GetComponent<SpriteRenderer>().sortingLayerName="Default";
 			}
@@ -30,25 +30,25 @@ public class GridBg : MonoBehaviour
 	}
 	public void setColorOver(int i,int index)
 	{
-		Color tempColor = DataManager.colorNodeOver[index];
+		Color tempColor = DataManager.listColorText[index];
 		// Same level 2 substitution as in setColor.
-		if(DataPrefab.level==2 && index ==0 )
+		if(DataPrefab.StypeGame==2 && index ==0 )
 		{
-			tempColor = DataManager.colorNodeOver[7];
+			tempColor = DataManager.listColorText[7];
 		}
 		bos[i].GetComponent<SpriteRenderer>().color=tempColor;
 
 	}
 	public void setColor(int i,int index)
 	{
-		Color tempColor = DataManager.colorNode[index];
+		Color tempColor = DataManager.listColor[index];
 		// On level 2 the empty colour 0 is drawn with table entry 7 instead.
-		if(DataPrefab.level==2 && index ==0 )
+		if(DataPrefab.StypeGame==2 && index ==0 )
 		{
-			tempColor = DataManager.colorNode[7];
+			tempColor = DataManager.listColor[7];
 		}
 		bos[i].GetComponent<SpriteRenderer>().color=tempColor;
-		if(DataPrefab.hasIcon  && index!=0)
+		if(DataPrefab.ShowIcon  && index!=0)
 		{
 			bos[i].GetChild(0).gameObject.SetActive(true);
 			// Icons are offset by one: colour 0 has no icon, so colour k uses icons[k-1].
@@ -74,14 +74,14 @@ public class GridBg : MonoBehaviour
 		bos[i].GetChild(1).GetComponent<SpriteRenderer>().sortingLayerName="UI";
 		if (!active) 
 		{
-			if(DataPrefab.hasIcon)
+			if(DataPrefab.ShowIcon)
 			{
 				bos[i].GetChild(0).gameObject.SetActive(true);
 				bos[i].GetChild(0).GetComponent<SpriteRenderer>().sortingLayerName="Default";
 			}
 		} else 
 		{
-			if(DataPrefab.hasIcon)
+			if(DataPrefab.ShowIcon)
 			{
 				bos[i].GetChild(0).gameObject.SetActive(false);
 			}	

@@ -24,7 +24,7 @@ public class HomePanelUI : MonoBehaviour
 	void onStart()
 	{
 		GlobalFunction.showBannerAds(true);
-		GameController.getInstance().onStartGameClick();
+		GameController.instance.onStartGameClick();
 	}
 
 	void Awake()
@@ -62,7 +62,7 @@ public class HomePanelUI : MonoBehaviour
 	public void btnShop()
 	{
 		SoundManager.Play_Click();
-		UIManager.getInstance().activeShopUI(true);
+		UIManager.Instance.activeShopUI(true);
 	}
 	public void btnSettingClick()
 	{
@@ -79,14 +79,14 @@ public class HomePanelUI : MonoBehaviour
 			iTween.ValueTo(this.gameObject, iTween.Hash("from", 0, "to",100, "onupdate", "UpdateMove", "onupdatetarget", this.gameObject, "time",0.3f));
 			// Sprites 0 and 1 are music on and off, 2 and 3 sound on and off; they are refreshed
 			// from saved settings on every opening.
-			if(DataPrefab.hasMusic)
+			if(DataPrefab.Music)
 			{
 				settingImages[0].sprite=settingSprites[0];
 			}else
 			{
 				settingImages[0].sprite=settingSprites[1];
 			}
-			if(DataPrefab.hasSound)
+			if(DataPrefab.Sound)
 			{
 				settingImages[1].sprite=settingSprites[2];
 			}else
@@ -129,7 +129,7 @@ public class HomePanelUI : MonoBehaviour
 	public void btnSetSoundClick()
 	{
 		SoundManager.Play_Click();
-		if(DataPrefab.hasSound)
+		if(DataPrefab.Sound)
 		{
 			settingImages[1].sprite=settingSprites[3];
 			DataPrefab.SaveSound(false);
@@ -143,7 +143,7 @@ public class HomePanelUI : MonoBehaviour
 	public void btnSetMusicClick()
 	{
 		SoundManager.Play_Click();
-		if(DataPrefab.hasMusic)
+		if(DataPrefab.Music)
 		{
 			SoundManager.Stop_Bg();
 			settingImages[0].sprite=settingSprites[1];
@@ -159,7 +159,7 @@ public class HomePanelUI : MonoBehaviour
 	{
 
 		Debug.Log ("btnRankClick");
-		GoogleplaygamesService.getInstances().callshowleaderboard();
+		GoogleplaygamesService.API.callshowleaderboard();
 
 	}
 	}

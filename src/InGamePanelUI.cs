@@ -108,10 +108,10 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
         imgBoom.fillAmount = 0;
         imgSpecial.fillAmount = 0;
         DataPrefab.reStartDataAll();
-        setColorChangeText(DataPrefab.DEFAULT_CHANGECOLOR_NUMBER);
-        setDelText(DataPrefab.DEFAULT_DEl_NUMBER);
-        setHammerText(DataPrefab.DEFAULT_HAMMER_NUMBER);
-        setUndoText(DataPrefab.DEFAULT_UNDO_NUMBER);
+        setColorChangeText(DataPrefab.ColorChange);
+        setDelText(DataPrefab.DelPrice);
+        setHammerText(DataPrefab.HammerPrice);
+        setUndoText(DataPrefab.Undo);
         setPostIcon();
         // Repeats every 10 seconds after a 5 second delay. Nothing in this class cancels it, so
         // each new game adds another repeating call.
@@ -121,7 +121,7 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
     public void btnShop()
     {
         SoundManager.Play_Click();
-        UIManager.instance.activeShopUI(true);
+        UIManager.Instance.activeShopUI(true);
     }
 
     /// <summary>
@@ -144,8 +144,8 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
             txtStarText = starPanel.GetChild(0).GetChild(0).GetComponent<Text>();
             txtStarTextBonus= starPanel.GetChild(0).GetChild(1).GetComponent<Text>();
             imgStarTextBonus = starPanel.GetChild(1).GetChild(0).GetComponent<Image>();
-            txtStarText.text = DataPrefab.MISSION_SCORE.ToString();
-            starTalkShow(DataPrefab.MISSION_SCORE);
+            txtStarText.text = DataPrefab.Mission.ToString();
+            starTalkShow(DataPrefab.Mission);
             // Random star animations start 5 seconds after the first score and repeat every 10
             // seconds.
             InvokeRepeating("starAniRandom", 5f, 10f);
@@ -154,41 +154,41 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
        
         // At most one mission is paid per call, even if the bonus passes several thresholds at
         // once.
-        if ((currentScore + bonus) >= DataPrefab.MISSION_SCORE)
+        if ((currentScore + bonus) >= DataPrefab.Mission)
         {
             // Missions run 600, 1200, 2100, 3300 and then 5000. Past that, each win pays twice the
             // default bonus and raises the target by half, for example 5000 to 7500, truncated to
             // int.
-            switch (DataPrefab.MISSION_SCORE)
+            switch (DataPrefab.Mission)
             {
                 case 600:
-                    DataPrefab.SaveTotalCoin((DataPrefab.INT_TOTAL_COIN + 100));
+                    DataPrefab.SaveTotalCoin((DataPrefab.TotalCoin + 100));
                     DataPrefab.SaveMission(1200);
                     break;
                 case 1200:
-                    DataPrefab.SaveTotalCoin((DataPrefab.INT_TOTAL_COIN + 150));
+                    DataPrefab.SaveTotalCoin((DataPrefab.TotalCoin + 150));
                     DataPrefab.SaveMission(2100);
                     break;
                 case 2100:
-                    DataPrefab.SaveTotalCoin((DataPrefab.INT_TOTAL_COIN + 240));
+                    DataPrefab.SaveTotalCoin((DataPrefab.TotalCoin + 240));
                     DataPrefab.SaveMission(3300);
                     break;
                 case 3300:
-                    DataPrefab.SaveTotalCoin((DataPrefab.INT_TOTAL_COIN + 450));
+                    DataPrefab.SaveTotalCoin((DataPrefab.TotalCoin + 450));
                     DataPrefab.SaveMission(5000);
                     DataPrefab.SaveCoinMission(450);
                     break;
                 default:
-                    DataPrefab.SaveTotalCoin((DataPrefab.INT_TOTAL_COIN +
-                        (DataPrefab.DEFAULT_COIN_BONUS_MISSION*2)));
-                    DataPrefab.SaveMission((int)(DataPrefab.MISSION_SCORE * 1.5f));
+                    DataPrefab.SaveTotalCoin((DataPrefab.TotalCoin +
+                        (DataPrefab.CoinMisson*2)));
+                    DataPrefab.SaveMission((int)(DataPrefab.Mission * 1.5f));
                     break;
             }
             AddTotalCoin();
             SoundManager.Play_Coin();
             // MISSION_SCORE now holds the new target saved above, so the label shows the next
             // goal.
-            txtStarText.text = DataPrefab.MISSION_SCORE.ToString();
+            txtStarText.text = DataPrefab.Mission.ToString();
             starTextAni.Rebind();
             starTextAni.Play("starTextAni");
             StartCoroutine(waitIntanCoinBonus());
@@ -286,7 +286,7 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
     public void AddBestScore()
     {
         int currentBestScore = int.Parse(txtBestScore.text);
-        iTween.ValueTo(gameObject, iTween.Hash("from", currentBestScore, "to", (DataPrefab.INT_BEST_SCORE), "onupdate", "UpdateBesScoreText", "onupdatetarget", gameObject, "time", 0.3f));
+        iTween.ValueTo(gameObject, iTween.Hash("from", currentBestScore, "to", (DataPrefab.BestScore), "onupdate", "UpdateBesScoreText", "onupdatetarget", gameObject, "time", 0.3f));
     }
     private void UpdateBesScoreText(int value)
     {
@@ -306,7 +306,7 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
     public void AddTotalCoin()
     {
         int currentTotalcoin = int.Parse(txtTotalCoin.text);
-        iTween.ValueTo(gameObject, iTween.Hash("from", currentTotalcoin, "to", (DataPrefab.INT_TOTAL_COIN), "onupdate", "UpdateTotalCoinText", "onupdatetarget", gameObject, "time", 0.3f));
+        iTween.ValueTo(gameObject, iTween.Hash("from", currentTotalcoin, "to", (DataPrefab.TotalCoin), "onupdate", "UpdateTotalCoinText", "onupdatetarget", gameObject, "time", 0.3f));
         setPostIcon();
     }
     private void setPostIcon()
@@ -314,15 +314,15 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
         float posXBestScore = -26.2f;
         // Past three digits, each extra digit in the longer of coins or best score shifts the
         // group 20 units left. For example, 12345 gives -26.2 - 2*20 = -66.2.
-        if (DataPrefab.INT_TOTAL_COIN.ToString().Length > 3 || DataPrefab.INT_BEST_SCORE.ToString().Length > 3)
+        if (DataPrefab.TotalCoin.ToString().Length > 3 || DataPrefab.BestScore.ToString().Length > 3)
         {
-            if (DataPrefab.INT_TOTAL_COIN.ToString().Length > DataPrefab.INT_BEST_SCORE.ToString().Length)
+            if (DataPrefab.TotalCoin.ToString().Length > DataPrefab.BestScore.ToString().Length)
             {
-                posXBestScore = posXBestScore - ((DataPrefab.INT_TOTAL_COIN.ToString().Length - 3) * 20);
+                posXBestScore = posXBestScore - ((DataPrefab.TotalCoin.ToString().Length - 3) * 20);
             }
             else
             {
-                posXBestScore = posXBestScore - ((DataPrefab.INT_BEST_SCORE.ToString().Length - 3) * 20);
+                posXBestScore = posXBestScore - ((DataPrefab.BestScore.ToString().Length - 3) * 20);
             }
         }
        bestScoreG.GetComponent<RectTransform>().localPosition =  new Vector2(posXBestScore,17);
@@ -360,12 +360,12 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
     {
         // If missionLoadCount and missionLoadTarget are both integers, this division truncates,
         // and the bar jumps from 0 straight to 1.
-        iTween.ValueTo(gameObject, iTween.Hash("from", imgLoadMission.fillAmount, "to", (DataManager.instance.missionLoadCount /
-            DataManager.instance.missionLoadTarget), "onupdate",
+        iTween.ValueTo(gameObject, iTween.Hash("from", imgLoadMission.fillAmount, "to", (DataManager.EMissionWork.currentValue /
+            DataManager.EMissionWork.targetValuer), "onupdate",
             "WaitUpdateMissinLoad", "onupdatetarget", gameObject, "time", 0.2f));
         // One full mission turns the star marker a full -360 degrees around z.
-        iTween.RotateTo(starPostion.gameObject, iTween.Hash("z", (DataManager.instance.missionLoadCount /
-            DataManager.instance.missionLoadTarget) * -360f, "time", 0.2f, "easetype", iTween.EaseType.linear));
+        iTween.RotateTo(starPostion.gameObject, iTween.Hash("z", (DataManager.EMissionWork.currentValue /
+            DataManager.EMissionWork.targetValuer) * -360f, "time", 0.2f, "easetype", iTween.EaseType.linear));
     }
     private void WaitUpdateMissinLoad(float value)
     {
@@ -378,9 +378,9 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
     {
         // Delays the completion animation until pending charge-bar bonuses finish: 3.5 seconds
         // when both fired, 2.1 seconds when only one did.
-        if (UIManager.instance.inGamePanelUI.wasLoadBoom || UIManager.instance.inGamePanelUI.wasLoadSpecial)
+        if (UIManager.Instance.inGamePanelUI.wasLoadBoom || UIManager.Instance.inGamePanelUI.wasLoadSpecial)
         {
-            if (UIManager.instance.inGamePanelUI.wasLoadBoom && UIManager.instance.inGamePanelUI.wasLoadSpecial)
+            if (UIManager.Instance.inGamePanelUI.wasLoadBoom && UIManager.Instance.inGamePanelUI.wasLoadSpecial)
             {
                 Invoke("waitMissionCompleteAni", 3.5f);
             }
@@ -409,9 +409,9 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
     {
         SoundManager.Play_Click();
         // The tool opens only when the coin total covers that tool's default count.
-        if (DataPrefab.INT_TOTAL_COIN >= DataPrefab.DEFAULT_DEl_NUMBER)
+        if (DataPrefab.TotalCoin >= DataPrefab.DelPrice)
         {
-            UIManager.instance.activeDelPanelUI(!UIManager.instance.delPanelUI.gameObject.activeSelf);
+            UIManager.Instance.activeDelPanelUI(!UIManager.Instance.delPanelUI.gameObject.activeSelf);
         }
     }
     /// <summary>
@@ -420,27 +420,27 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
     public void btnHammerClick()
     {
         SoundManager.Play_Click();
-        if (DataPrefab.INT_TOTAL_COIN >= DataPrefab.DEFAULT_HAMMER_NUMBER)
+        if (DataPrefab.TotalCoin >= DataPrefab.HammerPrice)
         {
-            UIManager.instance.activeHammerPanelUI(!UIManager.instance.delPanelUI.gameObject.activeSelf);
+            UIManager.Instance.activeHammerPanelUI(!UIManager.Instance.delPanelUI.gameObject.activeSelf);
         }
     }
     public void btnPauseClick(bool b)
     {
         SoundManager.Play_Click();
-        UIManager.instance.activePausePanelUI(b);
+        UIManager.Instance.activePausePanelUI(b);
     }
     public void btnHelpClick()
     {
-        UIManager.instance.activeTutorialPanelUI(!UIManager.instance.tutorialPanelUI.gameObject.activeSelf);
+        UIManager.Instance.activeTutorialPanelUI(!UIManager.Instance.tutorialPanelUI.gameObject.activeSelf);
     }
     public void btnDislayClick()
     {
         SoundManager.Play_Click();
-        if (DataManager.isPlayingTutorial)
+        if (DataPrefab.Tutorial)
             return;
-        UIManager.instance.activeDislayPanelUI(!UIManager.instance.delPanelUI.gameObject.activeSelf);
-        if (UIManager.instance.delPanelUI.gameObject.activeSelf)
+        UIManager.Instance.activeDislayPanelUI(!UIManager.Instance.delPanelUI.gameObject.activeSelf);
+        if (UIManager.Instance.delPanelUI.gameObject.activeSelf)
         {
             dislayPanel.gameObject.SetActive(true);
             // Slides the theme panel up to y 100 and its button to y 200 in local space. Closing
@@ -474,7 +474,7 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
     }
     private void unactiveBtnDislay()
     {
-        UIManager.instance.activeDislayPanelUI(false);
+        UIManager.Instance.activeDislayPanelUI(false);
         dislayPanel.gameObject.SetActive(false);
         btnDislayPanel.gameObject.SetActive(false);
     }
@@ -482,14 +482,14 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
     {
         SoundManager.Play_Click();
         // The coin check applies only when opening. Closing is always allowed.
-        if (!UIManager.instance.delPanelUI.gameObject.activeSelf)
+        if (!UIManager.Instance.delPanelUI.gameObject.activeSelf)
         {
-            if (DataPrefab.INT_TOTAL_COIN < DataPrefab.DEFAULT_CHANGECOLOR_NUMBER)
+            if (DataPrefab.TotalCoin < DataPrefab.ColorChange)
             {
                 return;
             }
         }
-        UIManager.instance.activeColorChangePanelUI(!UIManager.instance.delPanelUI.gameObject.activeSelf);
+        UIManager.Instance.activeColorChangePanelUI(!UIManager.Instance.delPanelUI.gameObject.activeSelf);
     }
     public void btnDislay2Click()
     {
@@ -500,16 +500,16 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
     {
         SoundManager.Play_Theme();
         // The style toggles between 1 and 2, and any other stored value becomes 1.
-        if (DataPrefab.INT_STYPE_GAME == 1)
+        if (DataPrefab.StypeGame == 1)
         {
-            DataPrefab.INT_STYPE_GAME = 2;
+            DataPrefab.StypeGame = 2;
         }
         else
         {
-            DataPrefab.INT_STYPE_GAME = 1;
+            DataPrefab.StypeGame = 1;
         }
-        GameController.instance.setShowStype(DataPrefab.INT_STYPE_GAME);
-        DataPrefab.SaveStypeGame(DataPrefab.INT_STYPE_GAME);
+        GameController.instance.setShowStype(DataPrefab.StypeGame);
+        DataPrefab.SaveStypeGame(DataPrefab.StypeGame);
     }
     #endregion
 

@@ -42,21 +42,21 @@ public class MissionAniEvent : MonoBehaviour
         // With a mission reward of 50 the player gets 100 with the bonus, 50 without.
         if (isBonus)
         {
-            DataPrefab.SaveTotalCoin(DataPrefab.totalCoin + (DataManager.inst.coin * 2));
+            DataPrefab.SaveTotalCoin(DataPrefab.TotalCoin + (DataManager.EMissionWork.reward * 2));
         }
         else
         {
-            DataPrefab.SaveTotalCoin(DataPrefab.totalCoin + DataManager.inst.coin);
+            DataPrefab.SaveTotalCoin(DataPrefab.TotalCoin + DataManager.EMissionWork.reward);
         }
-        UIManager.inst.inGamePanelUI.AddTotalCoin();
+        UIManager.Instance.inGamePanelUI.AddTotalCoin();
     }
 
     public void changeMission()
     {
-        DataManager.inst.t_missionLoad = 0f;
-        UIManager.inst.inGamePanelUI.ResetMissionLoad();
+        DataManager.EMissionWork.currentValue = 0f;
+        UIManager.Instance.inGamePanelUI.ResetMissionLoad();
         DataManager.changeMission();
-        GameController.inst.selectMission();
+        GameController.instance.selectMission();
         ShowInfo();
     }
 
@@ -68,21 +68,21 @@ public class MissionAniEvent : MonoBehaviour
     {
         coinImg.GetComponent<Canvas>().sortingOrder = 4;
         mainImg.GetComponent<Canvas>().sortingOrder = 5;
-        GameController.inst.isMove = true;
+        GameController.instance.extraFlag = true;
     }
     public void setSortLayerEnd()
     {
         coinImg.GetComponent<Canvas>().sortingOrder = -2;
         mainImg.GetComponent<Canvas>().sortingOrder = -1;
-        GameController.inst.isMove = false;
+        GameController.instance.extraFlag = false;
     }
 
     public void ShowInfo()
     {
-        string s1 = GameLanguage.inst.getText(DataManager.inst.Mission);
+        string s1 = GameLanguage.getText(DataManager.EMissionWork.description);
         // "##" in the localized text becomes the round count and "$$" the coin reward.
-        s1 = s1.Replace("##", DataManager.inst.max_round.ToString());
-        s1 = s1.Replace("$$", DataManager.inst.coin.ToString());
+        s1 = s1.Replace("##", DataManager.EMissionWork.targetValuer.ToString());
+        s1 = s1.Replace("$$", DataManager.EMissionWork.reward.ToString());
         // Toggles: if the text is showing it slides out, otherwise it slides in. Rebind resets the
         // animator so Play starts from the first frame.
         if (anim_inMissionText.GetCurrentAnimatorStateInfo(0).IsName("missionTextAni"))

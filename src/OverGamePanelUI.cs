@@ -22,12 +22,12 @@ public class OverGamePanelUI : MonoBehaviour
 
 	void OnEnable ()
 	{
-		iTween.ValueTo(gameObject, iTween.Hash("from", 0, "to", DataPrefab.INT_CURRENT_SCORE, "onupdate", "UpdateScoreText", "onupdatetarget", gameObject, "time", 1f));
-		iTween.ValueTo(gameObject, iTween.Hash("from", 0, "to", DataPrefab.INT_BEST_SCORE, "onupdate", "UpdateBestScoreText", "onupdatetarget", gameObject, "time", 0.7f));
-		iTween.ValueTo(gameObject, iTween.Hash("from", 0, "to", DataPrefab.INT_CURRENT_COIN, "onupdate", "UpdateCurrentCoinText", "onupdatetarget", gameObject, "time", 0.7f));
+		iTween.ValueTo(gameObject, iTween.Hash("from", 0, "to", DataPrefab.CurentScore, "onupdate", "UpdateScoreText", "onupdatetarget", gameObject, "time", 1f));
+		iTween.ValueTo(gameObject, iTween.Hash("from", 0, "to", DataPrefab.BestScore, "onupdate", "UpdateBestScoreText", "onupdatetarget", gameObject, "time", 0.7f));
+		iTween.ValueTo(gameObject, iTween.Hash("from", 0, "to", DataPrefab.CurentCoin, "onupdate", "UpdateCurrentCoinText", "onupdatetarget", gameObject, "time", 0.7f));
         // A tie with the best score counts as a new best. Presumably the best score is saved
         // before this panel opens.
-        if (DataPrefab.INT_CURRENT_SCORE == DataPrefab.INT_BEST_SCORE)
+        if (DataPrefab.CurentScore == DataPrefab.BestScore)
         {
             titleText[0].gameObject.SetActive(false);
             titleText[1].gameObject.SetActive(false);
@@ -117,8 +117,8 @@ public class OverGamePanelUI : MonoBehaviour
 		SoundManager.Play_Click();
         // Requests an interstitial ad before leaving for the home screen.
         GlobalFunction.showInterAds();
-		UIManager.instance.activeHomePanelUI(true);
-		UIManager.instance.activeOverGameUI(false);
+		UIManager.Instance.activeHomePanelUI(true);
+		UIManager.Instance.activeOverGameUI(false);
 	}
 	public void btnRelay()
 	{
@@ -126,7 +126,7 @@ public class OverGamePanelUI : MonoBehaviour
 		// Requests an interstitial ad before restarting.
 		GlobalFunction.showInterAds();
 		GameController.instance.onStartGameClick();
-		UIManager.instance.activeOverGameUI(false);
+		UIManager.Instance.activeOverGameUI(false);
 	}
 
 }

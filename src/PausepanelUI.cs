@@ -11,14 +11,14 @@ public class PausepanelUI : MonoBehaviour,IPointerClickHandler
 
 	void OnEnable ()
 	{
-        if (DataPrefab.BOOL_MUSIC)
+        if (DataPrefab.Music)
         {
             img[0].sprite = spriteSoundButton[0];
         }else
         {
             img[0].sprite = spriteSoundButton[1];
         }
-        if (DataPrefab.BOOL_SOUND)
+        if (DataPrefab.Sound)
         {
             img[1].sprite = spriteSoundButton[2];
         }
@@ -31,12 +31,12 @@ public class PausepanelUI : MonoBehaviour,IPointerClickHandler
 	public void btnResume()
 	{
 		SoundManager.Play_Click();
-		UIManager.instance.activePausePanelUI(false);
+		UIManager.Instance.activePausePanelUI(false);
 	}
 	public void btnMainMenu()
 	{
 		SoundManager.Play_Click();
-		UIManager.instance.activePausePanelUI(false);
+		UIManager.Instance.activePausePanelUI(false);
 		// Waits 1 second after closing the pause panel before showing the home panel.
 		Invoke("loadHomeMenu", 1);
 	}
@@ -44,20 +44,20 @@ public class PausepanelUI : MonoBehaviour,IPointerClickHandler
 	void loadHomeMenu()
 	{
         SoundManager.Play_Click();
-        UIManager.instance.activeHomePanelUI(true);
+        UIManager.Instance.activeHomePanelUI(true);
 	}
 
 	public void btnRestart()
 	{
 		SoundManager.Play_Click();
 		GameController.instance.onStartGameClick();
-		UIManager.instance.activePausePanelUI(false);
+		UIManager.Instance.activePausePanelUI(false);
 	}
 	public void btnShop()
 	{
 		SoundManager.Play_Click();
-		UIManager.instance.activeShopUI(true);
-		UIManager.instance.activePausePanelUI(false);
+		UIManager.Instance.activeShopUI(true);
+		UIManager.Instance.activePausePanelUI(false);
 	}
 
     public void OnPointerClick(PointerEventData eventData)
@@ -66,17 +66,17 @@ public class PausepanelUI : MonoBehaviour,IPointerClickHandler
         // Clicks on its children do not.
         if (eventData.pointerEnter.name == "PausePanelUI")
         {
-            UIManager.instance.inGamePanelUI.btnPauseClick(false);
+            UIManager.Instance.inGamePanelUI.btnPauseClick(false);
         }  
     }
     public void btnClose()
     {
-        UIManager.instance.inGamePanelUI.btnPauseClick(false);
+        UIManager.Instance.inGamePanelUI.btnPauseClick(false);
     }
     public void btnSetSoundClick()
     {
         SoundManager.Play_Click();
-        if (DataPrefab.BOOL_SOUND)
+        if (DataPrefab.Sound)
         {
             img[1].sprite = spriteSoundButton[3];
             DataPrefab.SaveSound(false);
@@ -90,7 +90,7 @@ public class PausepanelUI : MonoBehaviour,IPointerClickHandler
     public void btnSetMusicClick()
     {
         SoundManager.Play_Click();
-        if (DataPrefab.BOOL_MUSIC)
+        if (DataPrefab.Music)
         {
             // Music stops before its flag is saved off, and starts only after its flag is saved
             // on.

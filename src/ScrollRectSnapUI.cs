@@ -53,7 +53,7 @@ public class ScrollRectSnapUI : MonoBehaviour {
 			imgBars[i].color = new Color(1f, 1f, 1f, 1f);
 			if(i==0){
 				imgBars[i].color = new Color(18f/255, 249f/255, 49f/255, 1f);
-				lbHelp.text = GameLanguage.Instance.getText(strTitle[0]);
+				lbHelp.text = GameLanguage.getText(strTitle[0]);
 			}
 				
 		}
@@ -97,7 +97,7 @@ public class ScrollRectSnapUI : MonoBehaviour {
 				imgBars[i].color = new Color(1f, 1f, 1f, 1f);
 				if(i==curBtn){
 					imgBars[i].color = new Color(18f/255, 249f/255, 49f/255, 1f);
-						lbHelp.text = GameLanguage.Instance.getText(strTitle[i]);
+						lbHelp.text = GameLanguage.getText(strTitle[i]);
 				}
 			}
 		   

@@ -31,8 +31,8 @@ public class ShopPanelUI : MonoBehaviour, IPointerClickHandler {
 
 	public void addCoin(int typeOfCoin){
 		int moneyPack = (typeOfCoin >= 0 && typeOfCoin < moneyOfPack.Length) ? moneyOfPack[typeOfCoin] : moneyOfPack[0];
-		int curTotalMoney = DataPrefab.totalMoney;
-		DataPrefab.SaveTotalCoin(DataPrefab.totalMoney + moneyPack);
+		int curTotalMoney = DataPrefab.TotalCoin;
+		DataPrefab.SaveTotalCoin(DataPrefab.TotalCoin + moneyPack);
 		// count money
 		iTween.ValueTo (gameObject, iTween.Hash ("from", curTotalMoney, "to", curTotalMoney+moneyPack, "onupdate", "UpdateText", "onupdatetarget", gameObject, "time", 0.3f));
 
@@ -59,7 +59,7 @@ public class ShopPanelUI : MonoBehaviour, IPointerClickHandler {
 						 140000};
 
 	void Start(){
-		totalMoney.text = DataPrefab.totalMoney.ToString();
+		totalMoney.text = DataPrefab.TotalCoin.ToString();
 	}
 
 

@@ -44,7 +44,7 @@ public class SoundManager : MonoBehaviour
     /// </summary>
     public static void Play_Bg()
     {
-        if (DataPrefab.isBgSound)
+        if (DataPrefab.Music)
             bg_audioSource.Play();
     }
 
@@ -59,73 +59,73 @@ public class SoundManager : MonoBehaviour
 
     public static void Play_Click()
     {
-        if (DataPrefab.isSound)
+        if (DataPrefab.Sound)
             click_audioSource.Play();
     }
 
     public static void Play_Hammer()
     {
-        if (DataPrefab.isSound)
+        if (DataPrefab.Sound)
             hammer_audioSource.Play();
     }
 
     public static void Play_ColorChange()
     {
-        if (DataPrefab.isSound)
+        if (DataPrefab.Sound)
             colorChange_audioSource.Play();
     }
 
     public static void Play_Coin()
     {
-        if (DataPrefab.isSound)
+        if (DataPrefab.Sound)
             coin_audioSource.Play();
     }
 
     public static void Play_Del()
     {
-        if (DataPrefab.isSound)
+        if (DataPrefab.Sound)
             del_audioSource.Play();
     }
 
     public static void Play_Theme()
     {
-        if (DataPrefab.isSound)
+        if (DataPrefab.Sound)
             theme_audioSource.Play();
     }
 
     public static void Play_MakeHexa()
     {
-        if (DataPrefab.isSound)
+        if (DataPrefab.Sound)
             makeHexa_audioSource.Play();
     }
 
     public static void Play_Ring()
     {
-        if (DataPrefab.isSound)
+        if (DataPrefab.Sound)
             ring_audioSource.Play();
     }
 
     public static void Play_Rotate()
     {
-        if (DataPrefab.isSound)
+        if (DataPrefab.Sound)
             rotation_audioSource.Play();
     }
 
     public static void Play_Trianle()
     {
-        if (DataPrefab.isSound)
+        if (DataPrefab.Sound)
             trianle_audioSource.Play();
     }
 
     public static void Play_TrianleFall()
     {
-        if (DataPrefab.isSound)
+        if (DataPrefab.Sound)
             trianleFall_audioSource.Play();
     }
 
     public static void Play_Bonus()
     {
-        if (DataPrefab.isSound)
+        if (DataPrefab.Sound)
             bonus_audioSource.Play();
     }
 }

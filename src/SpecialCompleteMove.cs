@@ -14,7 +14,7 @@ public class SpecialCompleteMove : MonoBehaviour
     /// </summary>
     void Start()
     {
-        iTween.MoveTo(gameObject, iTween.Hash("position", UIManager.inst.inGamePanelUI.center.position, "time", 1));
+        iTween.MoveTo(gameObject, iTween.Hash("position", UIManager.Instance.inGamePanelUI.center.position, "time", 1));
         iTween.ScaleTo(gameObject, iTween.Hash("scale", new Vector3(2, 2, 2), "time", 1));
         Invoke("instanceSpecial", delayTime);
     }

@@ -6,6 +6,6 @@ public class SpecialPrefabScript : MonoBehaviour
     void Start()
     {
         // Flies to the special-piece icon over one second.
-        iTween.MoveTo(gameObject, iTween.Hash("position", UIManager.inst.inGamePanelUI.imgSpecial.rectTransform.position, "time", 1));
+        iTween.MoveTo(gameObject, iTween.Hash("position", UIManager.Instance.inGamePanelUI.imgSpecial.rectTransform.position, "time", 1));
     }
 }

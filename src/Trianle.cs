@@ -49,25 +49,25 @@ public class Trianle : MonoBehaviour
             // and hide it between 0.4 and 0.6 units.
             if (isSpecial)
             {
-                for (int i = 0; i < GameController.inst.gridText.Length; i++)
+                for (int i = 0; i < GameController.instance.hexaNodes.Length; i++)
                 {
-                    if (Vector2.Distance(transform.position, GameController.inst.gridText[i].transform.position) < 0.4f)
+                    if (Vector2.Distance(transform.position, GameController.instance.hexaNodes[i].transform.position) < 0.4f)
                     {
                         if (i != nearChild_num)
                         {
                             nearChild_num = i;
-                            GameController.inst.specialSprite.parent = GameController.inst.gridText[i].transform;
-                            GameController.inst.specialSprite.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0.588235294f);
-                            GameController.inst.specialSprite.localPosition = Vector3.zero;
+                            GameController.instance.specialSprite.parent = GameController.instance.hexaNodes[i].transform;
+                            GameController.instance.specialSprite.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0.588235294f);
+                            GameController.instance.specialSprite.localPosition = Vector3.zero;
                         }
 
                     }
-                    else if (Vector2.Distance(transform.position, GameController.inst.gridText[i].transform.position) < 0.6f)
+                    else if (Vector2.Distance(transform.position, GameController.instance.hexaNodes[i].transform.position) < 0.6f)
                     {
                         if (nearChild_num != -1)
                         {
                             nearChild_num = -1;
-                            GameController.inst.specialSprite.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0f);
+                            GameController.instance.specialSprite.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0f);
                         }
 
                     }
@@ -78,12 +78,12 @@ public class Trianle : MonoBehaviour
                 // Bomb pieces pick the closest cell; the current one is skipped, so while resting
                 // on a cell min comes from its neighbours.
                 float min = 1000;
-                for (int i = 0; i < GameController.inst.gridList.Length; i++)
+                for (int i = 0; i < GameController.instance.grids.Length; i++)
                 {
 
-                    if (Vector2.Distance(transform.position, GameController.inst.gridList[i].transform.position) < min && i != nearChild_num)
+                    if (Vector2.Distance(transform.position, GameController.instance.grids[i].transform.position) < min && i != nearChild_num)
                     {
-                        min = Vector2.Distance(transform.position, GameController.inst.gridList[i].transform.position);
+                        min = Vector2.Distance(transform.position, GameController.instance.grids[i].transform.position);
                         nearChild_num = i;
                     }
 
@@ -92,16 +92,16 @@ public class Trianle : MonoBehaviour
                 // upward or downward cell.
                 if (min < 1)
                 {
-                    GameController.inst.boomSprite.parent = GameController.inst.gridList[nearChild_num].transform;
-                    GameController.inst.boomSprite.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0.549019623f);
-                    GameController.inst.boomSprite.localPosition = Vector3.zero;
-                    if (GameController.inst.gridList[nearChild_num].isUp)
+                    GameController.instance.boomSprite.parent = GameController.instance.grids[nearChild_num].transform;
+                    GameController.instance.boomSprite.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0.549019623f);
+                    GameController.instance.boomSprite.localPosition = Vector3.zero;
+                    if (GameController.instance.grids[nearChild_num].isUp)
                     {
-                        GameController.inst.boomSprite.localScale = new Vector3(GameController.inst.boomSprite.localScale.x, -GameController.inst.boomSprite.localScale.x, 0f);
+                        GameController.instance.boomSprite.localScale = new Vector3(GameController.instance.boomSprite.localScale.x, -GameController.instance.boomSprite.localScale.x, 0f);
                     }
                     else
                     {
-                        GameController.inst.boomSprite.localScale = new Vector3(GameController.inst.boomSprite.localScale.x, GameController.inst.boomSprite.localScale.x, 0f);
+                        GameController.instance.boomSprite.localScale = new Vector3(GameController.instance.boomSprite.localScale.x, GameController.instance.boomSprite.localScale.x, 0f);
                     }
                 }
 
@@ -109,29 +109,29 @@ public class Trianle : MonoBehaviour
                 {
                     nearChild_num = -1;
                     min = 1000;
-                    GameController.inst.boomSprite.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0f);
+                    GameController.instance.boomSprite.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0f);
                 }
             }
 
             else
             {
-                for (int i = 0; i < GameController.inst.gridList.Length; i++)
+                for (int i = 0; i < GameController.instance.grids.Length; i++)
                 {
                     // Ordinary pieces only consider cells of the same orientation.
-                    if (isUp == GameController.inst.gridList[i].isUp)
+                    if (isUp == GameController.instance.grids[i].isUp)
                     {
-                        if (Vector2.Distance(transform.position, GameController.inst.gridList[i].transform.position) < 0.4f)
+                        if (Vector2.Distance(transform.position, GameController.instance.grids[i].transform.position) < 0.4f)
                         {
                             if (i != nearChild_num)
                             {
                                 // An empty cell, colourIndex -1, makes the drop correct; the
                                 // previous cell's hover colour is cleared first.
-                                if (GameController.inst.gridList[i].colorIndex == -1)
+                                if (GameController.instance.grids[i].colorIndex == -1)
                                 {
                                     correct = true;
                                     if (nearChild_num != -1)
                                     {
-                                        GameController.inst.gridBg.setColorOver(nearChild_num, 0);
+                                        GameController.instance.gridBg.setColorOver(nearChild_num, 0);
                                     }
                                     nearChild_num = i;
                                 }
@@ -142,7 +142,7 @@ public class Trianle : MonoBehaviour
                                     correct = false;
                                     if (nearChild_num != -1)
                                     {
-                                        GameController.inst.gridBg.setColorOver(nearChild_num, 0);
+                                        GameController.instance.gridBg.setColorOver(nearChild_num, 0);
                                         nearChild_num = -1;
                                     }
                                 }
@@ -150,7 +150,7 @@ public class Trianle : MonoBehaviour
 
 
                         }
-                        else if (nearChild_num != -1 && Vector2.Distance(transform.position, GameController.inst.gridList[nearChild_num].transform.position) > 0.4f)
+                        else if (nearChild_num != -1 && Vector2.Distance(transform.position, GameController.instance.grids[nearChild_num].transform.position) > 0.4f)
                         {
                             correct = false;
                         }
@@ -194,7 +194,7 @@ public class Trianle : MonoBehaviour
     public void setColor(int n)
     {
         color_num = n;
-        GetComponent<SpriteRenderer>().color = DataManager.colors[n];
+        GetComponent<SpriteRenderer>().color = DataManager.listColor[n];
     }
 
 }

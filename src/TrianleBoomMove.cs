@@ -15,9 +15,9 @@ public class TrianleBoomMove : MonoBehaviour
         int p = -1;
         for (int i = 1; i < 4; i++)
         {
-            if (GameController.inst.gridPos[i].childCount > 1)
+            if (GameController.instance.gridPos[i].childCount > 1)
             {
-                TrianleController obj = GameController.inst.gridPos[i].GetChild(1).GetComponent<TrianleController>();
+                TrianleController obj = GameController.instance.gridPos[i].GetChild(1).GetComponent<TrianleController>();
                 if (!obj.checkIsBoom())
                 {
                     p = i;
@@ -35,23 +35,23 @@ public class TrianleBoomMove : MonoBehaviour
         {
             p = 1;
         }
-        iTween.MoveTo(gameObject, iTween.Hash("position", GameController.inst.gridPos[p].position, "time", 1));
+        iTween.MoveTo(gameObject, iTween.Hash("position", GameController.instance.gridPos[p].position, "time", 1));
 
         // When it lands beyond slot 1, slot p's rotation and its current piece move to slot 0 so
         // the bomb can take slot p.
         if (p > 1)
         {
-            GameController.inst.gridPos[0].GetComponent<TrianleRotation>().rotationZ = GameController.inst.gridPos[p].GetComponent<TrianleRotation>().rotationZ;
+            GameController.instance.gridPos[0].GetComponent<TrianleRotation>().Rotation1 = GameController.instance.gridPos[p].GetComponent<TrianleRotation>().Rotation1;
 
-            GameController.inst.gridPos[p].GetChild(1).SetParent(GameController.inst.gridPos[0]);
-            GameController.inst.gridPos[0].GetChild(1).localPosition = new Vector3(0, 0, 0);
+            GameController.instance.gridPos[p].GetChild(1).SetParent(GameController.instance.gridPos[0]);
+            GameController.instance.gridPos[0].GetChild(1).localPosition = new Vector3(0, 0, 0);
         }
 
-        GetComponent<TrianleController>().setNum = p;
-        transform.parent = GameController.inst.gridPos[p];
-        UIManager.inst.inGamePanelUI.isLoadNext = false;
+        GetComponent<TrianleController>().index = p;
+        transform.parent = GameController.instance.gridPos[p];
+        UIManager.Instance.inGamePanelUI.WasLoadBoom = false;
         // The bomb slot is reset to no rotation after its old value was copied to slot 0.
-        GameController.inst.gridPos[p].GetComponent<TrianleRotation>().rotationZ = 0f;
+        GameController.instance.gridPos[p].GetComponent<TrianleRotation>().Rotation1 = 0f;
 
     }
 }

@@ -37,32 +37,32 @@ public class TrianleController : MonoBehaviour {
 			// piece back.
 			if (checkSetColor ()) {
 				if (isBuy) {
-					if (DataPrefab.tut_trianle) {
+					if (DataPrefab.Tutorial) {
 						TutorialScript.instance.Stop ();
 					}
 					// Ids 10 and 11 are the special pieces; they act on the cell under the first
 					// child and are destroyed at once, without a win check.
 					if (_id == 10) {
 						GameController.instance.specialSprite.GetComponent<SpriteRenderer>().color = new Color(1,1,1,0);
-						GameController.instance.doSpecial (tri [0].index);
+						GameController.instance.doSpecial (tri [0].Child_num);
 						GameController.instance.posChange (indexPos);
-						if (DataManager.instance.stage == "mission6" && DataManager.instance.isFailMission == false) {
-							DataManager.instance.missionCount += 1;
-							UIManager.instance.inGamePanelUI.UpdateMissionLoad ();
-							if (DataManager.instance.missionCount == DataManager.instance.missionGet) {
+						if (DataManager.EMissionWork.sign == "mission6" && DataManager.EMissionWork.accomplished == false) {
+							DataManager.EMissionWork.currentValue += 1;
+							UIManager.Instance.inGamePanelUI.UpdateMissionLoad ();
+							if (DataManager.EMissionWork.currentValue == DataManager.EMissionWork.targetValuer) {
 								GameController.instance.missionComplete ();
 							}
 						}
 						Destroy (gameObject);
 					} else if (_id == 11) {
 						GameController.instance.boomSprite.GetComponent<SpriteRenderer>().color = new Color(1,1,1,0);
-						GameController.instance.doBoom (tri [0].index);
+						GameController.instance.doBoom (tri [0].Child_num);
 						GameController.instance.setLayoutBoom (false);
 						GameController.instance.posChange (indexPos);
-						if (DataManager.instance.stage == "mission5" && DataManager.instance.isFailMission == false) {
-							DataManager.instance.missionCount += 1;
-							UIManager.instance.inGamePanelUI.UpdateMissionLoad ();
-							if (DataManager.instance.missionCount == DataManager.instance.missionGet) {
+						if (DataManager.EMissionWork.sign == "mission5" && DataManager.EMissionWork.accomplished == false) {
+							DataManager.EMissionWork.currentValue += 1;
+							UIManager.Instance.inGamePanelUI.UpdateMissionLoad ();
+							if (DataManager.EMissionWork.currentValue == DataManager.EMissionWork.targetValuer) {
 								GameController.instance.missionComplete ();
 							}
 						}
@@ -70,19 +70,19 @@ public class TrianleController : MonoBehaviour {
 					} else {
 						List<Grid> setColorMain = new List<Grid> ();
 						for (int i = 0; i < tri.Length; i++) {
-							GameController.instance.gridBg.setColor (tri [i].index, tri [i].color);
-							GameController.instance.setColorIndex (tri [i].index, tri [i].color);
+							GameController.instance.gridBg.setColor (tri [i].Child_num, tri [i].Color_num);
+							GameController.instance.setColorIndex (tri [i].Child_num, tri [i].Color_num);
 							// Only children with a colour other than -1 count toward score,
 							// countFix and the win check.
-							if (tri [i].color != -1) {
-								setColorMain.Add (GameController.instance.gridWin [tri [i].index]);
+							if (tri [i].Color_num != -1) {
+								setColorMain.Add (GameController.instance.grids [tri [i].Child_num]);
 							}
 							tri [i].gameObject.SetActive (false);
 						}
 						if (setColorMain.Count != 0) {
 							SoundManager.Play_Trianle ();
 							GameController.instance.setCenterTrianle (gameObject.transform, _id, color, gameObject.transform.eulerAngles.z, indexPos);
-							UIManager.instance.inGamePanelUI.AddScore (setColorMain.Count);
+							UIManager.Instance.inGamePanelUI.AddScore (setColorMain.Count);
 							DataPrefab.countFix += setColorMain.Count;
 							// The previous win check is stopped so that a single check runs for
 							// the latest placement.
@@ -104,7 +104,7 @@ public class TrianleController : MonoBehaviour {
 					transform.localScale = new Vector3 (0.75f, 0.75f, 1);
 				}
 				for (int i = 0; i < tri.Length; i++) {
-					tri [i].enableSprite = false;
+					tri [i].Move = false;
 				}
 				if (_id == 11) {
 					GameController.instance.setLayoutBoom (false);
@@ -127,7 +127,7 @@ public class TrianleController : MonoBehaviour {
 					transform.localScale = new Vector3 (1, 1, 1);
 				}
 				for (int i = 0; i < tri.Length; i++) {
-					tri [i].enableSprite = true;
+					tri [i].Move = true;
 				}
 			}
 
@@ -147,13 +147,13 @@ public class TrianleController : MonoBehaviour {
 			if (_id != 10 && _id != 11) {
 				if (checkOkAll ()) {
 					for (int i = 0; i < tri.Length; i++) {
-						GameController.instance.gridBg.setColorOver (tri [i].index, color);
+						GameController.instance.gridBg.setColorOver (tri [i].Child_num, color);
 					}
 				} else {
 					for (int i = 0; i < tri.Length; i++) {
-						if (tri [i].index != -1) {
-							GameController.instance.gridBg.setColorOver (tri [i].index, 0);
-							tri [i].index = -1;
+						if (tri [i].Child_num != -1) {
+							GameController.instance.gridBg.setColorOver (tri [i].Child_num, 0);
+							tri [i].Child_num = -1;
 						}
 					}
 				}
@@ -186,7 +186,7 @@ public class TrianleController : MonoBehaviour {
 			} else {
 				ran = Random.Range (1, 5);
 			}
-			if (DataPrefab.tut_trianle) {
+			if (DataPrefab.Tutorial) {
 				ran = 1;
 			}
 			Trianle[] tri = GetComponentsInChildren<Trianle> ();
@@ -216,7 +216,7 @@ public class TrianleController : MonoBehaviour {
 	/// </summary>
 	public void colorChange(int i){
 		for (int t = 0; t < tri.Length; t++) {
-			tri [t].GetComponent<SpriteRenderer> ().color = DataManager.colors [i];
+			tri [t].GetComponent<SpriteRenderer> ().color = DataManager.listColor [i];
 			tri [t].setColor (i);
 			color = i;
 			tri [t].transform.GetChild(0).GetComponent<SpriteRenderer> ().sprite = triColorSprite [i-1];
@@ -233,7 +233,7 @@ public class TrianleController : MonoBehaviour {
 
 	bool checkSetColor(){
 		for (int i = 0; i < tri.Length; i++) {
-			if (tri [i].index == -1) {
+			if (tri [i].Child_num == -1) {
 				return false;
 			}
 		}
@@ -246,17 +246,17 @@ public class TrianleController : MonoBehaviour {
 	/// </summary>
 	public bool checkOkAll(){
 		for (int i = 0; i < tri.Length; i++) {
-			if (!tri [i].ok || tri [i].index == -1) {
+			if (!tri [i].Correct || tri [i].Child_num == -1) {
 				return false;
 			}
 		}
 		if (_id != 0) {
 			int pass = 0;
 			for (int i = 0; i < tri.Length; i++) {
-				for (int n = 0; n < GameController.instance.gridWin[tri [i].index].nextGrid.Length; n++) {
+				for (int n = 0; n < GameController.instance.grids[tri [i].Child_num].nextGrid.Length; n++) {
 					// n2 starts after i, so each pair of children is counted once.
 					for (int n2 = i + 1; n2 < tri.Length; n2++) {
-						if (GameController.instance.gridWin[tri [i].index].nextGrid[n].id == GameController.instance.gridWin[tri [n2].index].id) {
+						if (GameController.instance.grids[tri [i].Child_num].nextGrid[n].id == GameController.instance.grids[tri [n2].Child_num].id) {
 							pass++;
 						}
 					}

@@ -19,7 +19,7 @@ public class TrianleRotation : MonoBehaviour {
 	Vector3 objectposition;
 
 	void OnMouseUpAsButton(){
-		if (!GameController.instance.beginPlay || GameController.instance.gamePause) {
+		if (!GameController.instance.isPlaying || GameController.instance.isPaused) {
 			return;
 		}
 		if (isChangeOrbit) {
@@ -80,10 +80,10 @@ public class TrianleRotation : MonoBehaviour {
 	}
 
 	void OnMouseDown () {
-		if (!GameController.instance.beginPlay) {
+		if (!GameController.instance.isPlaying) {
 			return;
 		}
-		if (GameController.instance.OnDel) {
+		if (GameController.instance.extraFlag) {
 			return;
 		}
 		if (isChangeOrbit) {
@@ -95,14 +95,14 @@ public class TrianleRotation : MonoBehaviour {
 		if (DataManager.openColorMobile) {
 			return;
 		}
-		if (UIManager.instance.inGamePanelUI.OnUndo || UIManager.instance.inGamePanelUI.OnTutorial) {
+		if (UIManager.Instance.inGamePanelUI.WasLoadBoom || UIManager.Instance.inGamePanelUI.WasLoadSpecial) {
 			return;
 		}
 		// In delete mode the press removes the piece, charges coinDel and doubles the price for
 		// the next delete.
 		if (transform.childCount > 1) {
 			if (!isDel) {//for Rotate
-				if (GameController.instance.gamePause) {
+				if (GameController.instance.isPaused) {
 					return;
 				}
 				objectposition = Camera.main.WorldToScreenPoint (gameObject.transform.position);
@@ -123,10 +123,10 @@ public class TrianleRotation : MonoBehaviour {
 				Destroy (transform.GetChild (1).gameObject);
 				GameController.instance.onShowDel (false);
 				isDel = true;
-				DataPrefab.SaveTotalCoin (DataPrefab.coinTotal - DataPrefab.coinDel);
-				UIManager.instance.inGamePanelUI.AddTotalCoin ();
-				DataPrefab.SaveDelPrice (DataPrefab.coinDel*2);
-				UIManager.instance.inGamePanelUI.setDelText (DataPrefab.coinDel);
+				DataPrefab.SaveTotalCoin (DataPrefab.TotalCoin - DataPrefab.DelPrice);
+				UIManager.Instance.inGamePanelUI.AddTotalCoin ();
+				DataPrefab.SaveDelPrice (DataPrefab.DelPrice*2);
+				UIManager.Instance.inGamePanelUI.setDelText (DataPrefab.DelPrice);
 			}
 		} 
 	}

@@ -36,7 +36,7 @@ public class TrianleSecialMove : MonoBehaviour {
 		}
 		GetComponent<TrianleController> ().index = indexPos;
 		transform.parent = GameController.instance.gridPos [indexPos];
-		UIManager.instance.inGamePanelUI.OnTutorial = false;
+		UIManager.Instance.inGamePanelUI.WasLoadSpecial = false;
 		// The special piece starts unrotated in its new slot.
 		GameController.instance.gridPos [indexPos].GetComponent<TrianleRotation>().Rotation1 = 0;
 	}

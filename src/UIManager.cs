@@ -49,11 +49,11 @@ public class UIManager : MonoBehaviour {
 
         if (active)
         {
-			GameController.Instance.onPauseGameClick();
+			GameController.instance.onPauseGameClick();
 			iTween.MoveTo(dailyBonusPanelUI.transform.GetChild(0).gameObject, iTween.Hash("y", 0, "time", 0.5f, "easetype", iTween.EaseType.easeInOutBack, "islocal", true));
 			iTween.ValueTo(gameObject, iTween.Hash ("from", 0f, "to", valueEnd, "onupdate", "dailyBonusPanelUIUpdate", "onupdatetarget", gameObject, "time", 0.5f));
 		}else{
-            GameController.Instance.onUnPauseClick();
+            GameController.instance.onUnPauseClick();
 			iTween.MoveTo(dailyBonusPanelUI.transform.GetChild(0).gameObject, iTween.Hash("y", 1100, "time", 0.5f, "easetype", iTween.EaseType.easeInOutBack, "islocal", true));
 			iTween.ValueTo(gameObject, iTween.Hash ("from", valueEnd, "to", 0f, "onupdate", "dailyBonusPanelUIUpdate", "onupdatetarget", gameObject, "time", 0.5f));
 		 }
@@ -120,9 +120,9 @@ public class UIManager : MonoBehaviour {
 	}
 	public void activeOverGameUI(bool active){
         if(active)
-          GameController.Instance.onPauseGameClick();
+          GameController.instance.onPauseGameClick();
         else
-          GameController.Instance.onUnPauseClick();
+          GameController.instance.onUnPauseClick();
 		overGamePanelUI.gameObject.SetActive (active);
 	}
 
@@ -130,10 +130,10 @@ public class UIManager : MonoBehaviour {
         if(isOpenDislay)
             return;
 
-		if(DataManager.isShowTutorial)
+		if(DataPrefab.Tutorial)
 			return;
 
-        GameController.Instance.onShowDel(active);
+        GameController.instance.onShowDel(active);
 		delPanelUI.gameObject.SetActive (active);
 		if(active){
 			btnDel.parent = delPanelUI;
@@ -145,7 +145,7 @@ public class UIManager : MonoBehaviour {
         if(isOpenDislay)
             return;
         
-		GameController.Instance.onColorChange(active);
+		GameController.instance.onColorChange(active);
 
 		delPanelUI.gameObject.SetActive (active);
 		if(active){
@@ -159,12 +159,12 @@ public class UIManager : MonoBehaviour {
         if(isOpenDislay)
             return;
         
-		if(DataManager.isShowTutorial)
+		if(DataPrefab.Tutorial)
 			return;
 
-        GameController.Instance.onShowHammer(active);
+        GameController.instance.onShowHammer(active);
 
-		if(GameController.Instance.checkIsHammerClick()){
+		if(GameController.instance.checkIsHammerClick()){
 			if(active){
 				btnHammer.parent = delPanelUI;
 			}else{
@@ -183,12 +183,12 @@ public class UIManager : MonoBehaviour {
 
         if(active){
 			GlobalFunction.showInterAds();
-            GameController.Instance.onPauseGameClick();
+            GameController.instance.onPauseGameClick();
 
 			iTween.MoveTo(pausePanelUI.transform.GetChild(0).gameObject, iTween.Hash("y", 0, "time", 0.5f, "easetype", iTween.EaseType.easeInOutBack, "islocal", true));
 			iTween.ValueTo(gameObject, iTween.Hash ("from", 0f, "to", valueEnd, "onupdate", "UpdateValue", "onupdatetarget", gameObject, "time", 0.5f));
         }else{
-			GameController.Instance.onUnPauseClick();
+			GameController.instance.onUnPauseClick();
 			iTween.MoveTo(pausePanelUI.transform.GetChild(0).gameObject, iTween.Hash("y", 1100, "time", 0.5f, "easetype", iTween.EaseType.easeInOutBack, "islocal", true));
 			iTween.ValueTo(gameObject, iTween.Hash ("from", valueEnd, "to", 0f, "onupdate", "UpdateValue", "onupdatetarget", gameObject, "time", 0.5f));
 		 }
@@ -205,12 +205,12 @@ public class UIManager : MonoBehaviour {
     public void activeDislayPanelUI(bool active){
         isOpenDislay = active;
         delPanelUI.gameObject.SetActive (active);
-        GameController.Instance.onShowDislay(active);
+        GameController.instance.onShowDislay(active);
         if(active){
-            GameController.Instance.onPauseGameClick();
+            GameController.instance.onPauseGameClick();
             btnDislay.parent = delPanelUI;
         }else{
-            GameController.Instance.onUnPauseClick();
+            GameController.instance.onUnPauseClick();
             btnDislay.parent = inGamePanelUI.transform;
         }
     }

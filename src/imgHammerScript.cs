@@ -20,25 +20,25 @@ public class imgHammerScript : MonoBehaviour
         for (int i = 0; i < 2; i++)
         {
             var shape = particles[i].main;
-            shape.startColor = new ParticleSystem.MinMaxGradient(DataManager.colors[GameController.inst.gridList[r].colorIndex]);
+            shape.startColor = new ParticleSystem.MinMaxGradient(DataManager.listColor[GameController.instance.grids[r].colorIndex]);
         }
         // For a downward cell the second system is flattened and mirrored on y so the effect
         // matches the triangle's orientation.
-        if (!GameController.inst.gridList[r].isUp)
+        if (!GameController.instance.grids[r].isUp)
         {
             particles[1].transform.localScale = new Vector3(particles[1].transform.localScale.x, 0f, -particles[1].transform.localScale.z);
             particles[1].transform.localPosition = new Vector3(particles[1].transform.localPosition.x, -particles[1].transform.localPosition.y, particles[1].transform.localPosition.z);
         }
         // The colour must be read from gridList above before it is cleared here to -1.
-        GameController.inst.gridBg.setColor(r, 0);
-        GameController.inst.setColorIndex(r, -1);
-        GameController.inst.destroyBgNext(r);
+        GameController.instance.gridBg.setColor(r, 0);
+        GameController.instance.setColorIndex(r, -1);
+        GameController.instance.destroyBgNext(r);
         // The price is charged, then doubled for the next use, so successive hammers cost 1x, 2x,
         // 4x the base.
-        DataPrefab.SaveTotalCoin(DataPrefab.totalCoin - DataPrefab.currentHammerPrice);
-        UIManager.inst.inGamePanelUI.AddTotalCoin();
-        DataPrefab.SaveHammerPrice(DataPrefab.currentHammerPrice * 2);
-        UIManager.inst.inGamePanelUI.setHammerText(DataPrefab.currentHammerPrice);
+        DataPrefab.SaveTotalCoin(DataPrefab.TotalCoin - DataPrefab.HammerPrice);
+        UIManager.Instance.inGamePanelUI.AddTotalCoin();
+        DataPrefab.SaveHammerPrice(DataPrefab.HammerPrice * 2);
+        UIManager.Instance.inGamePanelUI.setHammerText(DataPrefab.HammerPrice);
         // Hiding the hammer icon ends the power-up; it only fires again once something reactivates
         // it.
         transform.gameObject.SetActive(false);

@@ -1,0 +1,38 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts the host's scene on a fresh PLAYERPREFS file, as a first run of the program would.</summary>
+static class Host
+{
+    public static void FreshPrefs()
+    {
+        var path = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+        Environment.SetEnvironmentVariable("PLAYERPREFS", path);
+        Engine.Reset(typeof(GameController).Assembly);
+    }
+
+    /// <summary>A scene whose saved progress has the tutorial done, on the home screen.</summary>
+    public static Scene AfterTutorial(int coins = 0)
+    {
+        FreshPrefs();
+        DataPrefab.SaveTutorial(false);
+        DataPrefab.SaveTotalCoin(coins);
+        DataPrefab.setDateTime(DateTime.Now);
+        return new Scene();
+    }
+
+    /// <summary>Home, then Play: a normal run, with the daily bonus panel not due.</summary>
+    public static Scene Run(int coins = 0)
+    {
+        var scene = AfterTutorial(coins);
+        scene.Click("Play");
+        Engine.Run(1.5f);
+        return scene;
+    }
+
+    public static int Label(Scene scene, string field) => int.Parse(Scene.Get<UnityEngine.UI.Text>(scene.ui.inGamePanelUI, field).text);
+}

@@ -101,6 +101,7 @@ namespace UnityEngine
         string current = "";
         float time;
         int fired, generation;
+        bool playedWhileWaking;
 
         public void AddClip(string state, float length, string next, params (float time, string method)[] events)
         {
@@ -115,11 +116,13 @@ namespace UnityEngine
             time = 0;
             fired = 0;
             generation++;
+            // A Play from a parent's OnEnable, in the same activation as this animator, is kept.
+            playedWhileWaking = !enableCalled && gameObject.activeInHierarchy;
         }
 
         public void Rebind() => Play(defaultState);
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo(current);
-        internal override void OnEngineEnable() => Rebind();
+        internal override void OnEngineEnable() { if (playedWhileWaking) playedWhileWaking = false; else Rebind(); }
 
         void IEngineUpdate.EngineUpdate()
         {

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -33,6 +34,11 @@ static class Host
         Engine.Run(1.5f);
         return scene;
     }
+
+    public static TrianleController Piece(Scene s, int slot) => s.slots[slot].childCount > 1 ? s.slots[slot].GetChild(1).GetComponent<TrianleController>() : null;
+
+    /// <summary>Whether `show` lists the panel as open.</summary>
+    public static bool Open(Scene s, string panel) => s.Show().Split('\n')[0].Split(' ').Contains(panel);
 
     public static int Label(Scene scene, string field) => int.Parse(Scene.Get<UnityEngine.UI.Text>(scene.ui.inGamePanelUI, field).text);
 }

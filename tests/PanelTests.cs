@@ -4,12 +4,12 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Host;
 using E = UnityEngine.Engine;
 
 public class PanelTests
 {
     static string Panels(Scene s) => s.Show().Split('\n')[0];
-    static bool Open(Scene s, string panel) => Panels(s).Split(' ').Contains(panel);
     static string Saved(string key) => StStorageLocal.get(key);
     static AudioSource Source(string name) => GameObject.FindObjectOfType<SoundManager>().transform.Find(name).GetComponent<AudioSource>();
     static void Do(Scene s, string line) => s.Execute(line, TextWriter.Null);

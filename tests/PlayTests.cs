@@ -5,10 +5,10 @@ using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Host;
 
 public class PlayTests
 {
-    static TrianleController Piece(Scene s, int slot) => s.slots[slot].GetChild(1).GetComponent<TrianleController>();
 
     static void Fill(Scene s, int cell, int colour) { s.game.setColorIndex(cell, colour); s.gridBg.setColor(cell, colour); }
 

@@ -3,14 +3,13 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Host;
 
 public class ToolTests
 {
     static int[] Board(Scene s) => s.cells.Select(c => c.colorIndex).ToArray();
-    static TrianleController Piece(Scene s, int slot) => s.slots[slot].childCount > 1 ? s.slots[slot].GetChild(1).GetComponent<TrianleController>() : null;
     static string Tray(Scene s) => string.Join(" | ", Enumerable.Range(1, 3).Select(i => Piece(s, i)).Select(p => p._id + "/" + p.Color + "/" + System.Math.Round(p.transform.eulerAngles.z) % 360));
     static string Price(Scene s, string field) => Scene.Get<UnityEngine.UI.Text>(s.ui.inGamePanelUI, field).text;
-    static bool Shown(Scene s, string panel) => s.Show().Split('\n')[0].Split(' ').Contains(panel);
 
     /// <summary>Drags the slot's piece onto the first cell where it lands; returns that cell and the cells it coloured.</summary>
     static (int target, List<int> cells) Place(Scene s, int slot)
@@ -92,7 +91,7 @@ public class ToolTests
         bool Marker(int i) => scene.gridBg.transform.GetChild(i).GetChild(1).gameObject.activeInHierarchy;
 
         scene.Click("Hammer");
-        Assert.True(Shown(scene, "DelPanelUI"));
+        Assert.True(Open(scene, "DelPanelUI"));
         Assert.Equal(new[] { 20, 25 }, Enumerable.Range(0, 54).Where(Marker));
 
         scene.Execute("hammer 25", TextWriter.Null);
@@ -104,7 +103,7 @@ public class ToolTests
         Assert.Equal("400", Price(scene, "txtHammerBdObj"));
 
         scene.Click("Hammer");
-        Assert.False(Shown(scene, "DelPanelUI"));
+        Assert.False(Open(scene, "DelPanelUI"));
         Assert.DoesNotContain(true, Enumerable.Range(0, 54).Select(Marker));
     }
 
@@ -133,7 +132,7 @@ public class ToolTests
         var scene = Host.Run(coins: 5000);
         scene.Click("ColorChange");
         scene.Execute("tap 2", TextWriter.Null);
-        Assert.True(Shown(scene, "ColorPicker"));
+        Assert.True(Open(scene, "ColorPicker"));
         var piece = Piece(scene, 2);
         int own = piece.Color, k = own % 4 + 1;
         var button = scene.colorPanel.GetChild(own - 1);
@@ -150,7 +149,7 @@ public class ToolTests
         });
         Assert.Equal(4600, Host.Label(scene, "txtTotalCoin"));
         Assert.Equal("800", Price(scene, "txtDislayObj"));
-        Assert.False(Shown(scene, "DelPanelUI") || Shown(scene, "ColorPicker"));
+        Assert.False(Open(scene, "DelPanelUI") || Open(scene, "ColorPicker"));
         Assert.All(Place(scene, 2).cells, i => Assert.Equal(k, scene.cells[i].colorIndex));
     }
 
@@ -160,10 +159,10 @@ public class ToolTests
         var scene = Host.Run(coins: 5000);
         scene.Click("ColorChange");
         scene.Backdrop("DelPanelUI");
-        Assert.True(Shown(scene, "DelPanelUI"));
+        Assert.True(Open(scene, "DelPanelUI"));
         scene.Execute("tap 1", TextWriter.Null);
         scene.Backdrop("DelPanelUI");
-        Assert.False(Shown(scene, "DelPanelUI") || Shown(scene, "ColorPicker"));
+        Assert.False(Open(scene, "DelPanelUI") || Open(scene, "ColorPicker"));
         Assert.False(DataManager.openColorMobile);
         Assert.Equal(5000, DataPrefab.TotalCoin);
     }
@@ -180,7 +179,7 @@ public class ToolTests
         {
             scene.Click(tool);
             Engine.Run(1f);
-            Assert.False(Shown(scene, "DelPanelUI"), tool);
+            Assert.False(Open(scene, "DelPanelUI"), tool);
         }
         Assert.Equal(board, Board(scene));
         Assert.Equal(tray, Tray(scene));

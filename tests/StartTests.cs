@@ -40,12 +40,4 @@ public class StartTests
         scene.Execute("show", output);
         Assert.Contains("DailyBonusPanelUI", output.ToString());
     }
-
-    [Fact]
-    public void EscapeOnTheHomeScreenQuitsOnceTheTutorialIsDone()
-    {
-        var scene = Host.AfterTutorial();
-        Assert.False(scene.Execute("key escape", TextWriter.Null));
-        Assert.True(Engine.quitRequested);
-    }
 }

@@ -38,8 +38,6 @@ public class iTween : MonoBehaviour
 
     public static Hashtable Hash(params object[] args)
     {
-        if (args.Length % 2 != 0)
-            throw new ArgumentException("iTween.Hash needs key/value pairs, got " + args.Length + " arguments");
         var table = new Hashtable(StringComparer.OrdinalIgnoreCase);
         for (int i = 0; i < args.Length; i += 2)
             table[args[i]] = args[i + 1];
@@ -68,13 +66,6 @@ public class iTween : MonoBehaviour
 
     static void Launch(GameObject target, Hashtable args, Kind kind)
     {
-        if (target == null)
-            throw new ArgumentNullException("target");
-        // Copy so a caller-built table is read case-insensitively and later changes to it do not leak in.
-        var table = new Hashtable(StringComparer.OrdinalIgnoreCase);
-        foreach (DictionaryEntry e in args)
-            table[e.Key] = e.Value;
-
         if (kind != Kind.Value)
         {
             foreach (iTween running in target.GetComponents<iTween>())
@@ -89,12 +80,12 @@ public class iTween : MonoBehaviour
 
         iTween tween = target.AddComponent<iTween>();
         tween.kind = kind;
-        tween.args = table;
-        float time = table.Contains("time") ? Convert.ToSingle(table["time"]) : 0f;
+        tween.args = args;
+        float time = args.Contains("time") ? Convert.ToSingle(args["time"]) : 0f;
         tween.duration = time > 0f ? time : 1f;
         if (kind == Kind.Value)
         {
-            object from = table["from"], to = table["to"];
+            object from = args["from"], to = args["to"];
             tween.intValues = from is int && to is int;
             tween.startFloat = Convert.ToSingle(from);
             tween.endFloat = Convert.ToSingle(to);

@@ -288,26 +288,20 @@ namespace UnityEngine
             return best;
         }
 
-        static void SendToObject(Collider2D col, string method)
-        {
-            foreach (var c in col.go.components.ToArray())
-                if (c is MonoBehaviour mb && !mb.destroyed) Messages.Send(mb, method, null);
-        }
-
         static void DispatchMouse()
         {
             if (Input.mouseDownThisFrame)
             {
                 pressedCollider = HitTest(Input.mousePosition);
-                if (pressedCollider != null) SendToObject(pressedCollider, "OnMouseDown");
+                pressedCollider?.gameObject.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
             }
             if (Input.mouseUpThisFrame && pressedCollider != null)
             {
                 var pressed = pressedCollider;
                 pressedCollider = null;
                 if (pressed.destroyed) return;
-                SendToObject(pressed, "OnMouseUp");
-                if (HitTest(Input.mousePosition) == pressed) SendToObject(pressed, "OnMouseUpAsButton");
+                pressed.gameObject.SendMessage("OnMouseUp", null, SendMessageOptions.DontRequireReceiver);
+                if (HitTest(Input.mousePosition) == pressed) pressed.gameObject.SendMessage("OnMouseUpAsButton", null, SendMessageOptions.DontRequireReceiver);
             }
         }
 

@@ -77,10 +77,10 @@ public class SaveGetJsonDataFromLocalStorege{
 		List<Dictionary<string, string>> data = new List<Dictionary<string, string>> ();
 		Dictionary<string, string> _temp = new Dictionary<string, string> ();
 		_temp.Add ("HoTen", "Thu Ha");
-		_temp.Add ("Tu\u1ed5i", "26");
+		_temp.Add ("Tuổi", "26");
 		Dictionary<string, string> _temp2 = new Dictionary<string, string> ();
 		_temp2.Add ("HoTen", "Bao Chau");
-		_temp2.Add ("Tu\u1ed5i", "25");
+		_temp2.Add ("Tuổi", "25");
 		data.Add (_temp);
 		data.Add (_temp2);
 		SaveListToLocalStorege ("NhanVien", data);

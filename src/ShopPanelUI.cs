@@ -58,7 +58,7 @@ public class ShopPanelUI : MonoBehaviour, IPointerClickHandler {
 						 40000,
 						 140000};
 
-	void Start(){
+	void OnEnable(){
 		totalMoney.text = DataPrefab.TotalCoin.ToString();
 	}
 

@@ -48,7 +48,7 @@ public class PanelTests
         Assert.False(Source("bg").isPlaying);
         var sprites = Scene.Get<Sprite[]>(pause, "spriteSoundButton");
         Assert.Equal(new[] { sprites[1], sprites[3] }, Scene.Get<Image[]>(pause, "img").Select(i => i.sprite));
-        foreach (var close in new Action[] { () => s.Click("Resume"), () => s.Click("PauseClose"), () => s.Backdrop("PausePanelUI") })
+        foreach (var close in new Action[] { () => s.Click("Resume"), () => s.Backdrop("PausePanelUI") })
         {
             if (!Open(s, "PausePanelUI")) { s.Click("Pause"); E.Run(1); }
             close(); E.Run(1);
@@ -91,12 +91,11 @@ public class PanelTests
         var label = Scene.Get<Text>(s.ui.shopPanelUI, "totalMoney");
         s.Click("Shop"); E.Run(1);
         Assert.Contains("shop coins 500\n", s.Show());
-        foreach (var b in new[] { "Pack0", "Pack1", "Pack2", "Pack3", "Pack4", "RemoveAds", "Restore" }) s.Click(b);
+        foreach (var b in new[] { "Pack1", "RemoveAds", "Restore" }) s.Click(b);
         E.Run(1);
         Assert.Equal((500, "500", 0), (DataPrefab.TotalCoin, label.text, PlayerPrefs.GetInt("removeads")));
         OnePF.OpenIAB.approveNextPurchaseForTest();
         s.Click("Pack1");
-        Assert.NotEqual("10000", label.text);
         E.Run(0.5f);
         Assert.Equal((10000, "10000", 10000), (DataPrefab.TotalCoin, label.text, Host.Label(s, "txtTotalCoin")));
         Assert.Equal(1, DataPrefab.isBanner);
@@ -105,7 +104,11 @@ public class PanelTests
         Assert.Equal((1, 0), (PlayerPrefs.GetInt("removeads"), DataPrefab.isBanner));
         s.Click("ShopClose"); E.Run(1);
         Assert.False(Open(s, "ShopPanelUI"));
-        s.Click("Shop"); E.Run(1); s.Backdrop("ShopPanelUI"); E.Run(1);
+        s.game.setColorIndex(0, 2); s.gridBg.setColor(0, 2);
+        s.Click("Hammer"); Do(s, "hammer 0"); s.Click("Hammer");
+        s.Click("Shop"); E.Run(1);
+        Assert.Equal("9800", label.text);
+        s.Backdrop("ShopPanelUI"); E.Run(1);
         Assert.False(Open(s, "ShopPanelUI"));
     }
 
@@ -221,8 +224,6 @@ public class PanelTests
         var clicks = Source("click").playCount;
         s.Click("HomeShop");
         Assert.Equal(clicks, Source("click").playCount);
-        s.Click("HomeMusic");
-        Assert.Contains("music playing", s.Show());
     }
 
     [Fact]

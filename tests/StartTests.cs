@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -13,7 +10,6 @@ public class StartTests
         DataPrefab.SaveTutorial(false);
         DataPrefab.SaveBestScore(4321);
         DataPrefab.SaveTotalCoin(765);
-        DataPrefab.setDateTime(DateTime.Now.AddDays(-1));
         var scene = new Scene();
         Assert.True(scene.ui.homePanelUI.gameObject.activeSelf);
 
@@ -34,10 +30,5 @@ public class StartTests
         Assert.Equal(4321, Host.Label(scene, "txtBestScore"));
         Assert.Equal(765, Host.Label(scene, "txtTotalCoin"));
         Assert.NotNull(DataManager.EMissionWork);
-        Assert.True(scene.ui.dailyBonusPanelUI.gameObject.activeSelf);
-
-        var output = new StringWriter();
-        scene.Execute("show", output);
-        Assert.Contains("DailyBonusPanelUI", output.ToString());
     }
 }

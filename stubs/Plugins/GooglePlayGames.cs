@@ -9,26 +9,16 @@ namespace GooglePlayGames.BasicApi
 {
     public class PlayGamesClientConfiguration
     {
-        public bool SavedGamesEnabled { get; private set; }
-
-        PlayGamesClientConfiguration(bool savedGames)
-        {
-            SavedGamesEnabled = savedGames;
-        }
-
         public class Builder
         {
-            bool savedGames;
-
             public Builder EnableSavedGames()
             {
-                savedGames = true;
                 return this;
             }
 
             public PlayGamesClientConfiguration Build()
             {
-                return new PlayGamesClientConfiguration(savedGames);
+                return new PlayGamesClientConfiguration();
             }
         }
     }
@@ -53,7 +43,6 @@ namespace GooglePlayGames
         public static readonly List<KeyValuePair<string, long>> ReportedScores = new List<KeyValuePair<string, long>>();
 
         static PlayGamesPlatform instance;
-        static PlayGamesClientConfiguration configuration;
 
         readonly PlayGamesLocalUser user = new PlayGamesLocalUser();
 
@@ -69,15 +58,14 @@ namespace GooglePlayGames
 
         public static void InitializeInstance(PlayGamesClientConfiguration config)
         {
-            Debug.Log("PlayGamesPlatform.InitializeInstance savedGames=" + (config != null && config.SavedGamesEnabled));
-            configuration = config;
+            Debug.Log("PlayGamesPlatform.InitializeInstance");
             if (instance == null)
                 instance = new PlayGamesPlatform();
         }
 
         public static PlayGamesPlatform Activate()
         {
-            Debug.Log("PlayGamesPlatform.Activate" + (configuration == null ? " (no configuration)" : ""));
+            Debug.Log("PlayGamesPlatform.Activate");
             return Instance;
         }
 

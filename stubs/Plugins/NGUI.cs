@@ -1,6 +1,6 @@
 // Stand-in for the NGUI plug-in parts the game uses: UIPopupList (items, value, onChange, current,
 // Clear), EventDelegate (Add, Execute) and Localization (knownLanguages read from the header row of
-// the text asset Resources/Localization, resourceLanguage).
+// the text asset Resources/Localization, resourceLanguage kept in PlayerPrefs).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -98,17 +98,19 @@ public static class Localization
         }
     }
 
-    // The chosen language; the first known language until one is set.
+    // The chosen language, kept in PlayerPrefs; the first known language until one is set.
     public static string resourceLanguage
     {
         get
         {
+            if (chosen == null)
+                chosen = PlayerPrefs.GetString("Language", null);
             if (chosen != null)
                 return chosen;
             string[] known = knownLanguages;
             return known != null ? known[0] : null;
         }
-        set { chosen = value; }
+        set { chosen = value; PlayerPrefs.SetString("Language", value); }
     }
 
     static string[] ReadHeader()

@@ -10,16 +10,12 @@ namespace OnePF
 {
     public enum OptionsVerifyMode
     {
-        VERIFY_EVERYTHING,
-        VERIFY_SKIP,
-        VERIFY_ONLY_KNOWN
+        VERIFY_EVERYTHING
     }
 
     public enum SearchStrategy
     {
-        INSTALLER_THEN_BEST_FIT,
-        INSTALLER,
-        BEST_FIT
+        INSTALLER_THEN_BEST_FIT
     }
 
     public class Options
@@ -86,7 +82,9 @@ namespace OnePF
         public static event Action<string> billingNotSupportedEvent;
 #pragma warning restore 0067
         public static event Action<Inventory> queryInventorySucceededEvent;
+#pragma warning disable 0067 // the inventory query always succeeds here
         public static event Action<string> queryInventoryFailedEvent;
+#pragma warning restore 0067
         public static event Action<Purchase> purchaseSucceededEvent;
         public static event Action<int, string> purchaseFailedEvent;
         public static event Action<Purchase> consumePurchaseSucceededEvent;
@@ -98,7 +96,6 @@ namespace OnePF
 
         internal static void BillingSupported() { if (billingSupportedEvent != null) billingSupportedEvent(); }
         internal static void QueryInventorySucceeded(Inventory inv) { if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(inv); }
-        internal static void QueryInventoryFailed(string error) { if (queryInventoryFailedEvent != null) queryInventoryFailedEvent(error); }
         internal static void PurchaseSucceeded(Purchase p) { if (purchaseSucceededEvent != null) purchaseSucceededEvent(p); }
         internal static void PurchaseFailed(int code, string message) { if (purchaseFailedEvent != null) purchaseFailedEvent(code, message); }
         internal static void ConsumeSucceeded(Purchase p) { if (consumePurchaseSucceededEvent != null) consumePurchaseSucceededEvent(p); }
@@ -112,7 +109,6 @@ namespace OnePF
         // store name -> (game sku -> store sku)
         static readonly Dictionary<string, Dictionary<string, string>> skuMap = new Dictionary<string, Dictionary<string, string>>();
         static readonly Dictionary<string, Purchase> owned = new Dictionary<string, Purchase>();
-        static bool initialized;
         static bool approveNext;
 
         public static void mapSku(string sku, string storeName, string storeSku)
@@ -127,25 +123,19 @@ namespace OnePF
         public static void init(Options options)
         {
             Debug.Log("OpenIAB.init stores: " + string.Join(", ", options.storeKeys.Keys));
-            initialized = true;
             OpenIABEventManager.BillingSupported();
         }
 
         public static void queryInventory()
         {
             Debug.Log("OpenIAB.queryInventory");
-            if (!initialized)
-            {
-                OpenIABEventManager.QueryInventoryFailed("Billing is not initialized");
-                return;
-            }
             OpenIABEventManager.QueryInventorySucceeded(new Inventory(owned));
         }
 
         public static void purchaseProduct(string sku, string payload)
         {
             Debug.Log("OpenIAB.purchaseProduct " + sku + " (store sku " + StoreSku(sku) + ")");
-            if (initialized && approveNext)
+            if (approveNext)
             {
                 approveNext = false;
                 var purchase = new Purchase(sku, payload);
@@ -153,8 +143,7 @@ namespace OnePF
                 OpenIABEventManager.PurchaseSucceeded(purchase);
                 return;
             }
-            OpenIABEventManager.PurchaseFailed(UnpaidErrorCode,
-                initialized ? "Purchase not paid: " + sku : "Billing is not initialized");
+            OpenIABEventManager.PurchaseFailed(UnpaidErrorCode, "Purchase not paid: " + sku);
         }
 
         // A consumed purchase is no longer owned.
@@ -171,7 +160,7 @@ namespace OnePF
             OpenIABEventManager.ConsumeFailed("Not owned: " + (purchase == null ? "null" : purchase.Sku));
         }
 
-        // FOR TESTS ONLY: the next purchaseProduct after init succeeds once (the sku becomes owned
+        // FOR TESTS ONLY: the next purchaseProduct succeeds once (the sku becomes owned
         // until consumed). Nothing in the stand-in or the game calls this.
         public static void approveNextPurchaseForTest()
         {

@@ -192,12 +192,8 @@ namespace SimpleJSON
             }
             set
             {
-                if (index < 0)
-                    throw new ArgumentOutOfRangeException("index", index, "JSON array index is negative");
-                // Writing past the end fills the gap with empty objects.
-                while (items.Count < index)
-                    items.Add(new JSONClass());
-                if (index == items.Count)
+                // Writing at an index outside the array appends.
+                if (index < 0 || index >= items.Count)
                     items.Add(value ?? new JSONData(null));
                 else
                     items[index] = value ?? new JSONData(null);

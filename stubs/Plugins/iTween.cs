@@ -16,7 +16,6 @@ public class iTween : MonoBehaviour
         linear,
         easeInQuad,
         easeOutQuad,
-        easeInOutQuad,
         easeInOutBack
     }
 
@@ -26,7 +25,7 @@ public class iTween : MonoBehaviour
     Hashtable args;
     float duration;
     float elapsed;
-    bool started;
+    bool begun;
     bool stopped;
 
     Vector3 startVector;
@@ -96,9 +95,9 @@ public class iTween : MonoBehaviour
     {
         if (stopped)
             return;
-        if (!started)
+        if (!begun)
         {
-            started = true;
+            begun = true;
             TakeStartValues();
         }
         elapsed += Time.deltaTime;

@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     internal static class Cloner
     {
-        internal static T Instantiate<T>(T original, Transform parent, bool placed, Vector3 position, Quaternion rotation) where T : Object
+        internal static T Instantiate<T>(T original, Transform parent, Vector3 position, Quaternion rotation) where T : Object
         {
             var srcGo = original is GameObject g ? g : ((Component)(Object)original).gameObject;
             var map = new Dictionary<Object, Object>();
@@ -21,11 +21,8 @@ namespace UnityEngine
             foreach (var pair in map)
                 if (pair.Key is Component from && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
             copy.transform.SetParent(parent, false);
-            if (placed)
-            {
-                copy.transform.position = position;
-                copy.transform.rotation = rotation;
-            }
+            copy.transform.position = position;
+            copy.transform.rotation = rotation;
             Engine.loading = wasLoading;
             if (copy.activeInHierarchy) Engine.Propagate(copy, true);
             return (T)map[original];

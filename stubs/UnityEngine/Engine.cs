@@ -144,7 +144,7 @@ namespace UnityEngine
         internal static void Sleep(Behaviour b, bool stopCoroutines)
         {
             if (b.enableCalled) { b.enableCalled = false; Call(b, "OnDisable"); }
-            if (stopCoroutines) StopCoroutines((MonoBehaviour)null, c => c.owner == b);
+            if (stopCoroutines) StopCoroutines(c => c.owner == b);
         }
 
         /// <summary>Sends Awake / OnEnable (now active) or OnDisable (now inactive) through a subtree.</summary>
@@ -206,7 +206,7 @@ namespace UnityEngine
         }
 
         // ---- coroutines ----
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
             if (!owner.go.activeInHierarchy)
@@ -214,17 +214,17 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because " + owner.name + " is inactive");
                 return null;
             }
-            var co = new Coroutine { owner = owner, methodName = name };
+            var co = new Coroutine { owner = owner };
             co.stack.Push(routine);
             coroutines.Add(co);
             Step(co);
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
+        internal static void StopCoroutines(Func<Coroutine, bool> which)
         {
             foreach (var c in coroutines.ToArray())
-                if ((owner == null || c.owner == owner) && which(c)) { c.done = true; coroutines.Remove(c); }
+                if (which(c)) { c.done = true; coroutines.Remove(c); }
         }
 
         static void Step(Coroutine co)
@@ -315,12 +315,12 @@ namespace UnityEngine
         public static float time { get; internal set; }
     }
 
-    public enum KeyCode { None, Escape, Space, Return }
+    public enum KeyCode { Escape }
 
     public static class Input
     {
         public static Vector3 mousePosition { get; private set; }
-        internal static bool mouseDownThisFrame, mouseUpThisFrame, mouseHeld;
+        internal static bool mouseDownThisFrame, mouseUpThisFrame;
         static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
 
         internal static void BeginFrame(Vector3? move, bool press, bool release, List<KeyCode> pressedKeys)
@@ -328,15 +328,11 @@ namespace UnityEngine
             if (move.HasValue) mousePosition = move.Value;
             mouseDownThisFrame = press;
             mouseUpThisFrame = release;
-            if (press) mouseHeld = true;
-            if (release) mouseHeld = false;
             keys.Clear();
             foreach (var k in pressedKeys) keys.Add(k);
         }
 
-        public static bool GetMouseButtonDown(int button) => button == 0 && mouseDownThisFrame;
         public static bool GetMouseButtonUp(int button) => button == 0 && mouseUpThisFrame;
-        public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
     }
 }

@@ -65,9 +65,7 @@ namespace UnityEngine
             get { return new Vector3(Norm(leuler.x), Norm(leuler.y), Norm(WorldZ)); }
             set { leuler = new Vector3(value.x, value.y, value.z - (parentTransform == null ? 0 : parentTransform.WorldZ)); }
         }
-        public Vector3 localEulerAngles { get { return new Vector3(Norm(leuler.x), Norm(leuler.y), Norm(leuler.z)); } set { leuler = value; } }
         public Quaternion rotation { get { return Quaternion.Euler(eulerAngles); } set { eulerAngles = value.eulerAngles; } }
-        public Quaternion localRotation { get { return Quaternion.Euler(leuler); } set { leuler = value.eulerAngles; } }
         public void Rotate(Vector3 axis, float angle) { leuler = leuler + axis * angle; }
 
         public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
@@ -94,17 +92,7 @@ namespace UnityEngine
 
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public int GetSiblingIndex() => parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
-        public Transform Find(string path)
-        {
-            Transform t = this;
-            foreach (var part in path.Split('/'))
-            {
-                t = t.children.Find(c => c.name == part);
-                if (t == null) return null;
-            }
-            return t;
-        }
+        public Transform Find(string name) => children.Find(c => c.name == name);
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     }
 

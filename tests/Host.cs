@@ -35,6 +35,9 @@ static class Host
         return scene;
     }
 
+    /// <summary>Colours a board cell as a placement would, in the game's array and on the board.</summary>
+    public static void Fill(Scene s, int cell, int colour) { s.game.setColorIndex(cell, colour); s.gridBg.setColor(cell, colour); }
+
     public static TrianleController Piece(Scene s, int slot) => s.slots[slot].childCount > 1 ? s.slots[slot].GetChild(1).GetComponent<TrianleController>() : null;
 
     /// <summary>Whether `show` lists the panel as open.</summary>

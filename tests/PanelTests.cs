@@ -104,7 +104,7 @@ public class PanelTests
         Assert.Equal((1, 0), (PlayerPrefs.GetInt("removeads"), DataPrefab.isBanner));
         s.Click("ShopClose"); E.Run(1);
         Assert.False(Open(s, "ShopPanelUI"));
-        s.game.setColorIndex(0, 2); s.gridBg.setColor(0, 2);
+        Fill(s, 0, 2);
         s.Click("Hammer"); Do(s, "hammer 0"); s.Click("Hammer");
         s.Click("Shop"); E.Run(1);
         Assert.Equal("9800", label.text);
@@ -140,7 +140,7 @@ public class PanelTests
     public void DisplayPanelSwitchesThemeAndIconsAndBlocksTheTray()
     {
         var s = Host.Run();
-        s.game.setColorIndex(0, 2); s.gridBg.setColor(0, 2);
+        Fill(s, 0, 2);
         var rot = s.slots[1].GetComponent<TrianleRotation>();
         s.Click("Display"); E.Run(0.5f);
         Assert.True(Open(s, "DisplayPanel"));

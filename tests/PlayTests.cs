@@ -10,7 +10,6 @@ using static Host;
 public class PlayTests
 {
 
-    static void Fill(Scene s, int cell, int colour) { s.game.setColorIndex(cell, colour); s.gridBg.setColor(cell, colour); }
 
     // The cells the piece in a slot covers, first triangle first, with its pivot on inner point `node`.
     static int[] Cover(Scene s, int slot, int node)

@@ -62,10 +62,7 @@ public class ToolTests
         int colour = Piece(scene, 1).Color;
         var rings = cells.SelectMany(i => scene.cells[i].nodes).Distinct().SelectMany(n => n.grids).Select(g => g.id).Distinct().ToList();
         foreach (var g in scene.cells.Where(g => rings.Contains(g.id) && !cells.Contains(g.id)))
-        {
-            scene.game.setColorIndex(g.id, colour);
-            scene.gridBg.setColor(g.id, colour);
-        }
+            Fill(scene, g.id, colour);
         scene.Drag(1, target);
         Engine.Run(3f);
         int coins = DataPrefab.TotalCoin;
@@ -84,10 +81,7 @@ public class ToolTests
     {
         var scene = Host.Run(coins: 5000);
         foreach (var (cell, colour) in new[] { (20, 2), (25, 3) })
-        {
-            scene.game.setColorIndex(cell, colour);
-            scene.gridBg.setColor(cell, colour);
-        }
+            Fill(scene, cell, colour);
         bool Marker(int i) => scene.gridBg.transform.GetChild(i).GetChild(1).gameObject.activeInHierarchy;
 
         scene.Click("Hammer");

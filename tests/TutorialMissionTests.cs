@@ -29,10 +29,7 @@ public class TutorialMissionTests
         int colour = scene.slots[slot].GetChild(1).GetComponent<TrianleController>().Color;
         foreach (var n in scene.nodes.Where(n => n.grids.Any(g => g.id == 35 || g.id == 40)))
             foreach (var g in n.grids.Where(g => g.id != 35 && g.id != 40))
-            {
-                scene.game.setColorIndex(g.id, colour);
-                scene.gridBg.setColor(g.id, colour);
-            }
+                Host.Fill(scene, g.id, colour);
     }
 
     static bool Shown(Component c) => c.gameObject.activeInHierarchy;

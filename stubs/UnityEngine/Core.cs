@@ -167,7 +167,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<(Type, string), MethodInfo> cache = new Dictionary<(Type, string), MethodInfo>();
 
-        internal static MethodInfo Find(Type type, string name)
+        static MethodInfo Find(Type type, string name)
         {
             if (cache.TryGetValue((type, name), out var found)) return found;
             MethodInfo m = null;
@@ -182,15 +182,14 @@ namespace UnityEngine
         }
 
         /// <summary>Calls the method if the script has it; a number is converted to the parameter's type.</summary>
-        internal static bool Send(MonoBehaviour target, string name, object value)
+        internal static void Send(MonoBehaviour target, string name, object value)
         {
             var m = Find(target.GetType(), name);
-            if (m == null) return false;
+            if (m == null) return;
             var ps = m.GetParameters();
             object[] args = ps.Length == 0 ? null : new[] { Convert(value, ps[0].ParameterType) };
             try { m.Invoke(target, args); }
             catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
-            return true;
         }
 
         static object Convert(object value, Type type)

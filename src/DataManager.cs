@@ -103,6 +103,8 @@ public class DataManager
 			_temp.accomplished = _base_listEMission[i].accomplished;
 			_temp.currentValue = _base_listEMission[i].currentValue;
 			_temp.description = _base_listEMission[i].description;
+			_temp.index = _base_listEMission[i].index;
+			_temp.loop = _base_listEMission[i].loop;
 			_temp.name = _base_listEMission[i].name;
 			_temp.received = _base_listEMission[i].received;
 			_temp.reward = _base_listEMission[i].reward;

@@ -87,6 +87,13 @@ public class GameController : MonoBehaviour {
 		onUnpauseGame +=GameController_onUnpauseGame;
 	}
 
+	void OnDisable(){
+		onStartGame -=GameController_onStartGame;
+		onPauseGame -=GameController_onPauseGame;
+		onOverGame -=GameController_onOverGame;
+		onUnpauseGame -=GameController_onUnpauseGame;
+	}
+
     void GameController_onUnpauseGame()
     {
         isPaused = false;
@@ -181,8 +188,10 @@ public class GameController : MonoBehaviour {
 
     public void selectMission()
     {
-        // Missions are drawn without replacement. The drawn entry is removed from the list, so the
-        // list must not be empty when this runs.
+        // Missions are drawn without replacement. The drawn entry is removed from the list; once
+        // all are drawn, the list is built again from the saved missions.
+        if (DataManager.ListEMissionAt.Count == 0)
+            DataManager.ConvertFromListEMissionToEMissionTemp();
         int  index= UnityEngine.Random.Range(0, DataManager.ListEMissionAt.Count);
         DataManager.EMissionWork = DataManager.ConvertEMissionToEMissionAt(index);
         DataManager.ListEMissionAt.RemoveAt(index);

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 public static class GameLanguage
 {
-	private static bool language = true;//true: tieng anh, false:vietnam
+	private static bool language = getLan();//true: tieng anh, false:vietnam
 	private static string path = "Language/";
 	private static GameTexts _texts = null;
 	
@@ -19,6 +19,7 @@ public static class GameLanguage
 		}
 		// Stored as "True" or "False", which getLan reads back with bool.Parse.
 		PlayerPrefs.SetString("eng",language+"");
+		_texts = null;
 	}
 
 	public static bool getLan()
@@ -36,8 +37,8 @@ public static class GameLanguage
 		get
 		{
 			if(_texts == null) {
-				// Loaded once from the device language and cached; later calls reuse it.
-				_texts = loadLanguage(Application.systemLanguage);
+				// Loaded from the chosen language, else the device language, and cached until setLan.
+				_texts = loadLanguage(PlayerPrefs.HasKey("eng") ? (getLan() ? SystemLanguage.English : SystemLanguage.Vietnamese) : Application.systemLanguage);
 			}
 			return _texts;
 		}
@@ -88,7 +89,7 @@ public static class GameLanguage
 
 			// Each line is name|text; lines lacking either part are skipped and fields after the
 			// second are ignored.
-			string [] lines = fileContent.Split('\n');
+			string [] lines = fileContent.Replace("\r\n", "\n").Split('\n');
 			foreach(string line in lines) 
 			{
 				if(line.Length > 0) {

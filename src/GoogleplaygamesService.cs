@@ -34,7 +34,7 @@ public class GoogleplaygamesService : MonoBehaviour
 
         // A copy arriving with a later scene destroys itself before touching the platform, so
         // initialization and sign-in run once.
-        if (_instance)
+        if (_instance && _instance != this)
         {   //< begin if
             Destroy(gameObject);
             return;

@@ -10,6 +10,12 @@ public class GridBg : MonoBehaviour
 		GameController.onPauseGame+=GameController_onPauseGame;
 	}
 
+	void OnDisable()
+	{
+		GameController.onStartGame-=GameController_onStartGame;
+		GameController.onPauseGame-=GameController_onPauseGame;
+	}
+
     private void GameController_onPauseGame()
 	{
 		for(int i = 0 ; i<bos.Length;i++)

@@ -51,6 +51,7 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
     [SerializeField]
     private Transform starPanel;
     private bool timeToMakeScore;
+    private int targetScore;
     private Animator starAni;
     private Animator starTextAni;
     private Text txtStarText;
@@ -91,16 +92,20 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
     {
         misionAni = missionBackGound.GetComponent<Animator>();
      
-        // Subscribes on every enable with no matching unsubscribe in this class, so each enable
-        // adds another handler to onStartGame.
+        // Subscribes on every enable; OnDisable takes the handler off again.
         GameController.onStartGame += GameController_onStartGame;
        
+    }
+    private void OnDisable()
+    {
+        GameController.onStartGame -= GameController_onStartGame;
     }
     private void GameController_onStartGame()
     {
         // The tweens later read these labels back with int.Parse, so they must always hold plain
         // digits, never an empty string.
         txtScore.text = "000";
+        targetScore = 0;
         AddTotalCoin();
         AddBestScore();
         starPanel.gameObject.SetActive(false);
@@ -113,8 +118,9 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
         setHammerText(DataPrefab.HammerPrice);
         setUndoText(DataPrefab.Undo);
         setPostIcon();
-        // Repeats every 10 seconds after a 5 second delay. Nothing in this class cancels it, so
-        // each new game adds another repeating call.
+        // Repeats every 10 seconds after a 5 second delay; the last game's repeat is cancelled
+        // first.
+        CancelInvoke("missionAniRepeat");
         InvokeRepeating("missionAniRepeat", 5, 10f);
         Firebase.Analytics.FirebaseAnalytics.LogEvent("playing game");
     }
@@ -130,9 +136,10 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
     /// <param name="bonus">Bonus.</param>
     public void AddScore(int bonus)
     {
-        // The displayed text is the source of the current score. A tween still running counts from
-        // its in-between value.
-        int currentScore = int.Parse(txtScore.text);
+        // The score counts on from the last target, as a tween still running shows an in-between
+        // value.
+        int currentScore = targetScore;
+        targetScore += bonus;
         iTween.ValueTo(gameObject, iTween.Hash("from", currentScore, "to", (currentScore + bonus), "onupdate", "UpdateText", "onupdatetarget", gameObject, "time",0.3f));
         // The star panel's child order is fixed: child 0 is the text animator with two Text
         // children, and child 1 is the star animator with an Image child.
@@ -147,7 +154,8 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
             txtStarText.text = DataPrefab.Mission.ToString();
             starTalkShow(DataPrefab.Mission);
             // Random star animations start 5 seconds after the first score and repeat every 10
-            // seconds.
+            // seconds, replacing those of the last game.
+            CancelInvoke("starAniRandom");
             InvokeRepeating("starAniRandom", 5f, 10f);
             timeToMakeScore = true;
         }

@@ -119,7 +119,8 @@ public class SaveGetJsonDataFromLocalStorege{
 		if (string.IsNullOrEmpty (stext)) {
 			if (isLoadFile) {
 				List<Dictionary<string, string>> sdata = SaveGetJsonDataFromLocalStorege.LoadFileTxt (filename);
-				SaveListToLocalStorege (filename, sdata);
+				if (sdata != null)
+					SaveListToLocalStorege (filename, sdata);
 				stext = StStorageLocal.get (filename);
 
 			} else {

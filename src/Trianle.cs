@@ -46,7 +46,7 @@ public class Trianle : MonoBehaviour
         if (move)
         {
             // Special pieces snap a half-transparent highlight to any text cell within 0.4 units
-            // and hide it between 0.4 and 0.6 units.
+            // and hide it once that cell is between 0.4 and 0.6 units away.
             if (isSpecial)
             {
                 for (int i = 0; i < GameController.instance.hexaNodes.Length; i++)
@@ -64,7 +64,7 @@ public class Trianle : MonoBehaviour
                     }
                     else if (Vector2.Distance(transform.position, GameController.instance.hexaNodes[i].transform.position) < 0.6f)
                     {
-                        if (nearChild_num != -1)
+                        if (nearChild_num == i)
                         {
                             nearChild_num = -1;
                             GameController.instance.specialSprite.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0f);
@@ -75,13 +75,12 @@ public class Trianle : MonoBehaviour
             }
             else if (isBoom)
             {
-                // Bomb pieces pick the closest cell; the current one is skipped, so while resting
-                // on a cell min comes from its neighbours.
+                // Bomb pieces pick the closest cell.
                 float min = 1000;
                 for (int i = 0; i < GameController.instance.grids.Length; i++)
                 {
 
-                    if (Vector2.Distance(transform.position, GameController.instance.grids[i].transform.position) < min && i != nearChild_num)
+                    if (Vector2.Distance(transform.position, GameController.instance.grids[i].transform.position) < min)
                     {
                         min = Vector2.Distance(transform.position, GameController.instance.grids[i].transform.position);
                         nearChild_num = i;

@@ -37,9 +37,9 @@ public class TrianleBoomMove : MonoBehaviour
         }
         iTween.MoveTo(gameObject, iTween.Hash("position", GameController.instance.gridPos[p].position, "time", 1));
 
-        // When it lands beyond slot 1, slot p's rotation and its current piece move to slot 0 so
-        // the bomb can take slot p.
-        if (p > 1)
+        // When it lands beyond slot 1 on a slot that holds a piece, slot p's rotation and that
+        // piece move to slot 0 so the bomb can take slot p.
+        if (p > 1 && GameController.instance.gridPos[p].childCount > 1)
         {
             GameController.instance.gridPos[0].GetComponent<TrianleRotation>().Rotation1 = GameController.instance.gridPos[p].GetComponent<TrianleRotation>().Rotation1;
 

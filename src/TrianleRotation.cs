@@ -57,7 +57,7 @@ public class TrianleRotation : MonoBehaviour {
 	/// </summary>
 	public void Rotation(){
 		if (transform.childCount > 1 && hitTri != null) {
-			TrianleController tri = hitTri.GetComponent<TrianleController> ();
+			TrianleController tri = transform.GetChild (1).GetComponent<TrianleController> ();
 			if (tri.IsColor) {
 				return;
 			}

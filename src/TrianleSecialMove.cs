@@ -27,9 +27,9 @@ public class TrianleSecialMove : MonoBehaviour {
 			"position", GameController.instance.gridPos [indexPos].position,
 			"time", 1
 		));
-		// The piece already in the chosen slot moves to slot 0 and keeps its rotation angle, so
-		// the special piece can take that slot.
-		if (indexPos > 1) {
+		// The piece already in the chosen slot, if any, moves to slot 0 and keeps its rotation
+		// angle, so the special piece can take that slot.
+		if (indexPos > 1 && GameController.instance.gridPos [indexPos].childCount > 1) {
 			GameController.instance.gridPos [0].GetComponent<TrianleRotation> ().Rotation1 = GameController.instance.gridPos [indexPos].GetComponent<TrianleRotation> ().Rotation1;
 			GameController.instance.gridPos [indexPos].GetChild (1).SetParent (GameController.instance.gridPos [0]);
 			GameController.instance.gridPos [0].GetChild (1).localPosition = new Vector3 (0, 0, 0);

@@ -30,6 +30,10 @@ public class UIManager : MonoBehaviour {
 		GameController.onStartGame += GameController_onStartGame;
 	}
 
+	void OnDestroy () {
+		GameController.onStartGame -= GameController_onStartGame;
+	}
+
 	void GameController_onStartGame ()
 	{
 		activeHomePanelUI(false);
@@ -59,7 +63,7 @@ public class UIManager : MonoBehaviour {
 		 }
     }
 
-    void dailyBonusPanelUIUpdate(int value){
+    void dailyBonusPanelUIUpdate(float value){
         dailyBonusPanelUI.GetComponent<Image>().color = new Color(0f,0f,0f,value/255f);
         if(value<3)
             dailyBonusPanelUI.gameObject.SetActive(false);
@@ -86,7 +90,7 @@ public class UIManager : MonoBehaviour {
 		 }
     }
 
-    void TotorialPanelUpdate(int value){
+    void TotorialPanelUpdate(float value){
         tutorialPanelUI.GetComponent<Image>().color = new Color(0f,0f,0f,value/255f);
         if(value<3)
             tutorialPanelUI.gameObject.SetActive(false);

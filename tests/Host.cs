@@ -43,5 +43,14 @@ static class Host
     /// <summary>Whether `show` lists the panel as open.</summary>
     public static bool Open(Scene s, string panel) => s.Show().Split('\n')[0].Split(' ').Contains(panel);
 
+    /// <summary>What the action writes to the game log (standard error).</summary>
+    public static string Log(Action a)
+    {
+        var (old, w) = (Console.Error, new StringWriter());
+        Console.SetError(w);
+        try { a(); } finally { Console.SetError(old); }
+        return w.ToString();
+    }
+
     public static int Label(Scene scene, string field) => int.Parse(Scene.Get<UnityEngine.UI.Text>(scene.ui.inGamePanelUI, field).text);
 }

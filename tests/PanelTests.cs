@@ -14,14 +14,6 @@ public class PanelTests
     static AudioSource Source(string name) => GameObject.FindObjectOfType<SoundManager>().transform.Find(name).GetComponent<AudioSource>();
     static void Do(Scene s, string line) => s.Execute(line, TextWriter.Null);
 
-    static string Log(Action a)
-    {
-        var (old, w) = (Console.Error, new StringWriter());
-        Console.SetError(w);
-        try { a(); } finally { Console.SetError(old); }
-        return w.ToString();
-    }
-
     // Tutorial done, last visit some days ago, then Play.
     static Scene DaysLater(int days, int dailyCount, int coins)
     {
@@ -82,6 +74,36 @@ public class PanelTests
         s.Click("Settings"); E.Run(0.5f);
         Assert.False(group.gameObject.activeSelf);
         Assert.False(s.Execute("click Quit", TextWriter.Null));
+    }
+
+    [Fact]
+    public void LanguageButtonSwitchesTheTextsAndTheNextStartTogglesFromTheSavedChoice()
+    {
+        var s = Host.AfterTutorial();
+        s.Click("Settings"); E.Run(0.5f); s.Click("Language");
+        s.Click("Play"); E.Run(1.5f); s.Click("Help"); E.Run(1);
+        Assert.Contains("help page: Kéo các mảnh lên bàn", s.Show());
+        PlayerPrefs.Save();
+        E.Reset(typeof(GameController).Assembly);
+        var t = new Scene();
+        t.Click("Settings"); E.Run(0.5f); t.Click("Language");
+        Assert.Equal("True", PlayerPrefs.GetString("eng"));
+        t.Click("Play"); E.Run(1.5f); t.Click("Help"); E.Run(1);
+        Assert.Contains("help page: Drag pieces onto the board", t.Show());
+    }
+
+    class ReadsTheServiceInAwake : MonoBehaviour { void Awake() => GoogleplaygamesService.API.ToString(); }
+
+    [Fact]
+    public void PlayGamesServiceReadBeforeItsAwakeStaysAndSignsIn()
+    {
+        Host.FreshPrefs();
+        E.BeginLoad();
+        new GameObject("reader").AddComponent<ReadsTheServiceInAwake>();
+        var service = new GameObject("service").AddComponent<GoogleplaygamesService>();
+        var log = Log(() => { E.EndLoad(); E.Frame(); });
+        Assert.True(service && GoogleplaygamesService.API == service);
+        Assert.Contains("Authenticate", log);
     }
 
     [Fact]

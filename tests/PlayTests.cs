@@ -188,6 +188,48 @@ public class PlayTests
         Assert.Equal(score + 100, Score(s));
     }
 
+    [Fact]
+    public void ScoresArrivingWithinOneTweenAllCount()
+    {
+        var s = Run();
+        var p = UIManager.Instance.inGamePanelUI;
+        p.AddScore(300);
+        Engine.Run(0.1f);
+        p.AddScore(300);
+        Engine.Run(1);
+        Assert.Equal((600, 100), (Score(s), DataPrefab.TotalCoin));
+    }
+
+    [Fact]
+    public void BonusPiecesTakeAnEmptySlotBeyondABombAndTheBombHoldsItsCell()
+    {
+        var s = Run();
+        var p = UIManager.Instance.inGamePanelUI;
+        void Arrive(string prefab, int slot, int id)
+        {
+            Object.Destroy(Piece(s, slot).gameObject);
+            Engine.Frame();
+            Object.Instantiate(Scene.Get<GameObject>(p, prefab), Vector3.zero, Quaternion.identity);
+            Engine.Frame();
+            Assert.Equal(id, Piece(s, slot)._id);
+        }
+        Arrive("speciallyMakeTran", 1, 11);
+        Arrive("boomTran", 2, 10);
+        Arrive("speciallyMakeTran", 2, 11);
+
+        Engine.Run(1);
+        var bomb = Piece(s, 2);
+        s.Press(s.slots[2].position);
+        s.Move(s.slots[2].position + new Vector3(0, 0.6f, 0));
+        Engine.Frame();
+        s.Move(Input.mousePosition + s.cells[0].transform.position - bomb.GetComponentInChildren<Trianle>().transform.position);
+        for (int i = 0; i < 3; i++)
+        {
+            Engine.Frame();
+            Assert.Same(s.cells[0].transform, s.game.boomSprite.parent);
+        }
+    }
+
     // Fills every cell but the piece's own with another colour, places it, and lets the check run.
     static void FillUpAndPlace(Scene s)
     {

@@ -31,5 +31,9 @@ public class SavedProgressTests
         Assert.Equal(1234, DataPrefab.BestScore);
         Assert.Equal(567, DataPrefab.TotalCoin);
         Assert.False(DataPrefab.Music);
+
+        // Without a stored list or a resource file the list is empty, and nothing is stored.
+        Assert.Empty(SaveGetJsonDataFromLocalStorege.GetListFromLocalStorege("nofile"));
+        Assert.False(StStorageLocal.exist("nofile"));
     }
 }

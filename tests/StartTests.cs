@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -29,6 +30,6 @@ public class StartTests
         Assert.Equal("000", Scene.Get<UnityEngine.UI.Text>(scene.ui.inGamePanelUI, "txtScore").text);
         Assert.Equal(4321, Host.Label(scene, "txtBestScore"));
         Assert.Equal(765, Host.Label(scene, "txtTotalCoin"));
-        Assert.NotNull(DataManager.EMissionWork);
+        Assert.All(DataManager.ListEMissionAt.Append(DataManager.EMissionWork), m => Assert.Equal("mission" + (m.index + 1), m.sign));
     }
 }

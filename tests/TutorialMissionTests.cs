@@ -73,7 +73,8 @@ public class TutorialMissionTests
         Assert.True(DataPrefab.GetTutorial());
         Assert.Equal(0, DataPrefab.CurentScore);
 
-        Assert.Equal("clicked TutorialDone", scene.Click("TutorialDone"));
+        var log = Host.Log(() => Assert.Equal("clicked TutorialDone", scene.Click("TutorialDone")));
+        Assert.Single(log.Split('\n'), l => l.Contains("LogEvent playing game"));
         Assert.False(scene.buttons["TutorialDone"].button.activeInHierarchy);
         Assert.False(DataPrefab.GetTutorial());
         Assert.True(Shown(ui.inGamePanelUI) && scene.game.isPlaying);
@@ -120,6 +121,9 @@ public class TutorialMissionTests
         Assert.Contains(next.reward + " coins", Text(scene.mission, "missionText"));
         Assert.True(textAni.GetCurrentAnimatorStateInfo(0).IsName("missionTextAni"));
         Assert.Equal(2, scene.slots[other].childCount);
+
+        for (int i = 0; i < 5; i++) scene.game.selectMission();   // the four left are drawn, then all six again
+        Assert.Equal(5, DataManager.ListEMissionAt.Count);
     }
 
     [Fact]

@@ -160,6 +160,7 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) { }
         public void Invoke(string methodName, float time) => Engine.AddTimer(this, methodName, time, -1);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddTimer(this, methodName, time, repeatRate);
+        public void CancelInvoke(string methodName) => Engine.timers.RemoveAll(t => t.owner == this && t.method == methodName);
     }
 
     /// <summary>Finds and calls script methods by name, as SendMessage, Invoke and animation events do.</summary>

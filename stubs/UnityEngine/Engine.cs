@@ -34,11 +34,12 @@ namespace UnityEngine
 
         /// <summary>
         /// Starts afresh as a new run of the program would: ends the scene and puts every static
-        /// field of the given assemblies (and of this one) back to its initial value.
+        /// field of this assembly, then of the given ones, back to its initial value (so that a
+        /// game initializer reads the new PlayerPrefs file).
         /// </summary>
         public static void Reset(params Assembly[] assemblies)
         {
-            foreach (var asm in assemblies.Append(typeof(Engine).Assembly).Distinct())
+            foreach (var asm in assemblies.Prepend(typeof(Engine).Assembly).Distinct())
                 foreach (var type in asm.GetTypes())
                 {
                     if (type.IsGenericTypeDefinition || type.IsEnum || type.IsInterface) continue;

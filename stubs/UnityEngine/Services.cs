@@ -15,7 +15,7 @@ namespace UnityEngine
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
     }
 
-    public enum SystemLanguage { English = 10 }
+    public enum SystemLanguage { English = 10, Vietnamese = 39 }
 
     public static class Application
     {

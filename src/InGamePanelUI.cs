@@ -102,8 +102,8 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
     }
     private void GameController_onStartGame()
     {
-        // The tweens later read these labels back with int.Parse, so they must always hold plain
-        // digits, never an empty string.
+        // The labels always hold plain digits, never an empty string: the coin and best score
+        // tweens read theirs back with int.Parse.
         txtScore.text = "000";
         targetScore = 0;
         AddTotalCoin();

@@ -836,7 +836,7 @@ public class GameController : MonoBehaviour {
             // Pieces with ids 10 and 11 are left out of the colour change and stay unselectable.
             if (trian._id != 10 && trian._id != 11)
             {
-                prefab.CheckMobileChange = !active;
+                prefab.ReadyChange = !active;
                 prefab.ChangeColor = true;
                 SpriteRenderer[] child = null;
                 child = gridPos[i].GetComponentsInChildren<SpriteRenderer>();
@@ -935,7 +935,7 @@ public class GameController : MonoBehaviour {
             for (int i = 1; i < gridPos.Length; i++)
             {
                 TrianleRotation prefab = gridPos[i].GetComponent<TrianleRotation>();
-                prefab.ChaangeOrbit = show;
+                prefab.HammerOpen = show;
             }
             for (int i = 0; i < grids.Length; i++)
             {
@@ -947,11 +947,11 @@ public class GameController : MonoBehaviour {
         }
     }
 
-    public void onShowDislay(bool bool1) {
+    public void onShowDislay(bool show) {
         for (int i = 1; i < gridPos.Length; i++)
         {
             TrianleRotation prefab = gridPos[i].GetComponent<TrianleRotation>();
-            prefab.GameOver = bool1;
+            prefab.DisplayOpen = show;
         }
     }
 

@@ -10,9 +10,9 @@ public class TrianleRotation : MonoBehaviour {
 	[SerializeField] int color = 1;
 	bool isDel;
 
-	bool isChangeOrbit;
-	bool isGameOver;
-	bool checkMobileChange;
+	bool isHammerOpen;
+	bool isDisplayOpen;
+	bool changeColor;
 	bool readyChange;
 
 	public float rotation;
@@ -22,15 +22,15 @@ public class TrianleRotation : MonoBehaviour {
 		if (!GameController.instance.isPlaying || GameController.instance.isPaused) {
 			return;
 		}
-		if (isChangeOrbit) {
+		if (isHammerOpen) {
 			return;
 		}
-		if (isGameOver) {
+		if (isDisplayOpen) {
 			return;
 		}
 		// In colour mode the first tap picks this slot's colour after 0.2 seconds; a second tap
 		// before it is cleared confirms the change.
-		if (DataManager.openColorMobile && checkMobileChange) {
+		if (DataManager.openColorMobile && changeColor) {
 			if (readyChange) {
 				readyChange = false;
 				GameController.instance.onColorChange (true);
@@ -86,10 +86,10 @@ public class TrianleRotation : MonoBehaviour {
 		if (GameController.instance.extraFlag) {
 			return;
 		}
-		if (isChangeOrbit) {
+		if (isHammerOpen) {
 			return;
 		}
-		if (isGameOver) {
+		if (isDisplayOpen) {
 			return;
 		}
 		if (DataManager.openColorMobile) {
@@ -141,24 +141,24 @@ public class TrianleRotation : MonoBehaviour {
 		set{ isDel = value; }
 	}
 
-	public bool ChaangeOrbit{
-		get{ return isChangeOrbit; }
-		set{ isChangeOrbit = value; }
+	public bool HammerOpen{
+		get{ return isHammerOpen; }
+		set{ isHammerOpen = value; }
 	}
 
-	public bool GameOver{
-		get{ return isGameOver; }
-		set{ isGameOver = value; }
+	public bool DisplayOpen{
+		get{ return isDisplayOpen; }
+		set{ isDisplayOpen = value; }
 	}
 
-	public bool CheckMobileChange{
+	public bool ReadyChange{
 		get{ return readyChange; }
 		set{ readyChange = value; }
 	}
 
 	public bool ChangeColor{
-		get{ return checkMobileChange; }
-		set{ checkMobileChange = value; }
+		get{ return changeColor; }
+		set{ changeColor = value; }
 	}
 
 }

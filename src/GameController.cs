@@ -24,7 +24,7 @@ public class GameController : MonoBehaviour {
     public bool isPlaying = false;
     public bool isGameOver = false;
     public bool isPaused = false;
-    public bool extraFlag=false;
+    public bool isRewardShowing=false;
 
     [SerializeField] SpriteRenderer[] bgSprites;
     [SerializeField] Transform highlightRoot;
@@ -39,7 +39,7 @@ public class GameController : MonoBehaviour {
     [SerializeField] GameObject hexaEffectPrefab;
     public GameObject colorChangeEffect;
     Vector3 undoPosition=Vector3.zero;
-    int undoPrefabIndex = -1, undoColorIndex=-1, undoSlot=-1, lastColorIndex=-1, lastCount=-1;
+    int undoPrefabIndex = -1, undoColorIndex=-1, undoSlot=-1, lastPrefabIndex=-1, lastColorIndex=-1;
     float undoRotation;
 
     public static GameController instance;
@@ -118,8 +118,7 @@ public class GameController : MonoBehaviour {
         Debug.Log("pause");
         for (int i = 1; i < gridPos.Length; i++)
         {
-            SpriteRenderer[] child = null;
-            child = gridPos[i].GetComponentsInChildren<SpriteRenderer>();
+            SpriteRenderer[] child = gridPos[i].GetComponentsInChildren<SpriteRenderer>();
             if (child != null)
             {
                 for (int j = 0; j < child.Length; j++)
@@ -276,7 +275,7 @@ public class GameController : MonoBehaviour {
         initTrianle(3, 0.5f);
     }
 
-    void initTrianle(int id,float t)
+    void initTrianle(int slot,float t)
     {
         int index = 0;
         float random = UnityEngine.Random.Range(0f, 100f);
@@ -313,9 +312,8 @@ public class GameController : MonoBehaviour {
         else {
             index = 0;
         }
-        Transform parrent = gridPos[id];
-        Transform prefab = Instantiate(trianlePrefabs[index], gridPos[0].position, Quaternion.identity, parrent).GetComponent<Transform>();
-        prefab.GetComponent<TrianleController>().index = id;
+        Transform prefab = Instantiate(trianlePrefabs[index], gridPos[0].position, Quaternion.identity, gridPos[slot]).GetComponent<Transform>();
+        prefab.GetComponent<TrianleController>().index = slot;
         // Icons on new pieces are hidden to follow the saved show-icon setting.
         if (!DataPrefab.ShowIcon)
         {
@@ -327,20 +325,19 @@ public class GameController : MonoBehaviour {
             }
         }
 
-        gridPos[id].GetComponent<TrianleRotation>().Rotation1 = 0;
+        gridPos[slot].GetComponent<TrianleRotation>().Rotation1 = 0;
 
-        StartCoroutine(MoveToPosition(prefab, gridPos[id], t));
+        StartCoroutine(MoveToPosition(prefab, gridPos[slot], t));
 
         // The check waits a second so the slide-in of newly spawned pieces has finished before fit
         // tests read the tray.
         Invoke("waiCheckOverGame", 1.0f);
     }
 
-    void initTrianle(int parrentIndex, int index, float t)
+    void initTrianle(int slot, int index, float t)
     {
-        Transform parrent = gridPos[parrentIndex];
-        Transform prefab = Instantiate(trianlePrefabs[index], gridPos[0].position, Quaternion.identity, parrent).GetComponent<Transform>();
-        prefab.GetComponent<TrianleController>().index = parrentIndex;
+        Transform prefab = Instantiate(trianlePrefabs[index], gridPos[0].position, Quaternion.identity, gridPos[slot]).GetComponent<Transform>();
+        prefab.GetComponent<TrianleController>().index = slot;
         if (!DataPrefab.ShowIcon)
         {
             Trianle[] tri = prefab.GetComponentsInChildren<Trianle>();
@@ -351,9 +348,9 @@ public class GameController : MonoBehaviour {
             }
         }
 
-        gridPos[parrentIndex].GetComponent<TrianleRotation>().Rotation1 = 0;
+        gridPos[slot].GetComponent<TrianleRotation>().Rotation1 = 0;
 
-        StartCoroutine(MoveToPosition(prefab, gridPos[parrentIndex], t));
+        StartCoroutine(MoveToPosition(prefab, gridPos[slot], t));
     }
 
     public void setColorIndex(int id, int index){
@@ -428,14 +425,14 @@ public class GameController : MonoBehaviour {
         }
     }
 
-    void leaderboard(int index) {
+    void leaderboard(int count) {
         string[] combo = DataPrefab.HexaCombo.Split(',');
         // The saved string holds three comma-separated counts for 3, 4 and 5 hexagon combos.
         // Combos of six or more are saved back unchanged and posted nowhere.
         int hexa3 = int.Parse(combo[0]);
         int hexa4 = int.Parse(combo[1]);
         int hexa5 = int.Parse(combo[2]);
-        switch (index)
+        switch (count)
         {
             case 3:
                 hexa3++;
@@ -450,7 +447,7 @@ public class GameController : MonoBehaviour {
         DataPrefab.SaveComboHexa(hexa3 + "," + hexa4 + "," + hexa5);
         Debug.Log(hexa3 + "," + hexa4 + "," + hexa5);
 
-        switch (index)
+        switch (count)
         {
             case 3:
                 GoogleplaygamesService.API.callpostcombo3(hexa3);
@@ -739,14 +736,14 @@ public class GameController : MonoBehaviour {
         if (DataPrefab.Tutorial) {
             return;
         }
-		int f = 0;
+		int lowest = 0;
 		// Slot 0 is the spawn point. When it already holds a piece (more than the one fixed
 		// child), the shift includes it and no new piece is spawned. Otherwise shifting stops at
 		// slot 1 and a fresh piece is made.
 		if (gridPos [0].childCount > 1) {
-			f = 0;
+			lowest = 0;
 		} else {
-			f = 1;
+			lowest = 1;
 		}
         // While either of these in-game flags is set, pieces shift only from slot 1 upward and
         // nothing new is spawned.
@@ -763,7 +760,7 @@ public class GameController : MonoBehaviour {
         }
         else
         {
-            for (int i = count; i > f; i--)
+            for (int i = count; i > lowest; i--)
             {
                 Transform prefabCur = gridPos[i - 1].GetChild(1);
                 prefabCur.GetComponent<TrianleController>().index = i;
@@ -771,7 +768,7 @@ public class GameController : MonoBehaviour {
                 StartCoroutine(MoveToPosition(prefabCur, gridPos[i], 0.2f));
             }
 
-            if (f == 1)
+            if (lowest == 1)
             {
                 initTrianle(1, 0.2f);
             }
@@ -798,10 +795,9 @@ public class GameController : MonoBehaviour {
         for (int i = 1; i < gridPos.Length; i++)
         {
             gridPos[i].GetChild(0).gameObject.SetActive(show);
-            TrianleRotation prefab = gridPos[i].GetComponent<TrianleRotation>();
-            prefab.del = show;
-            SpriteRenderer[] child = null;
-            child = gridPos[i].GetComponentsInChildren<SpriteRenderer>();
+            TrianleRotation slot = gridPos[i].GetComponent<TrianleRotation>();
+            slot.del = show;
+            SpriteRenderer[] child = gridPos[i].GetComponentsInChildren<SpriteRenderer>();
             if (child != null)
             {
                 if (show)
@@ -830,16 +826,15 @@ public class GameController : MonoBehaviour {
         DataManager.numDel = 0;
         for (int i = 1; i < gridPos.Length; i++)
         {
-            TrianleRotation prefab = gridPos[i].GetComponent<TrianleRotation>();
-            prefab.ChangeColor = false;
-            TrianleController trian = prefab.GetComponentInChildren<TrianleController>();
+            TrianleRotation slot = gridPos[i].GetComponent<TrianleRotation>();
+            slot.ChangeColor = false;
+            TrianleController trian = slot.GetComponentInChildren<TrianleController>();
             // Pieces with ids 10 and 11 are left out of the colour change and stay unselectable.
             if (trian._id != 10 && trian._id != 11)
             {
-                prefab.ReadyChange = !active;
-                prefab.ChangeColor = true;
-                SpriteRenderer[] child = null;
-                child = gridPos[i].GetComponentsInChildren<SpriteRenderer>();
+                slot.ReadyChange = !active;
+                slot.ChangeColor = true;
+                SpriteRenderer[] child = gridPos[i].GetComponentsInChildren<SpriteRenderer>();
                 if (child != null)
                 {
                     if (active)
@@ -861,32 +856,31 @@ public class GameController : MonoBehaviour {
         }
     }
 
-    public void onColorIndexClick(int cid) {
+    public void onColorIndexClick(int slotIndex) {
         colorChangePanel.gameObject.SetActive(true);
-        ColorChangeScript[] c = colorChangePanel.GetComponentsInChildren<ColorChangeScript>();
-        for (int i = 0; i < c.Length; i++)
+        ColorChangeScript[] buttons = colorChangePanel.GetComponentsInChildren<ColorChangeScript>();
+        for (int i = 0; i < buttons.Length; i++)
         {
-            c[i].GetComponent<SpriteRenderer>().color = new Color(c[i].GetComponent<SpriteRenderer>().color.r, c[i].GetComponent<SpriteRenderer>().color.g, c[i].GetComponent<SpriteRenderer>().color.b, 1);
-            c[i].GetComponent<CircleCollider2D>().enabled = true;
+            buttons[i].GetComponent<SpriteRenderer>().color = new Color(buttons[i].GetComponent<SpriteRenderer>().color.r, buttons[i].GetComponent<SpriteRenderer>().color.g, buttons[i].GetComponent<SpriteRenderer>().color.b, 1);
+            buttons[i].GetComponent<CircleCollider2D>().enabled = true;
         }
 
-        TrianleController trian = gridPos[cid].GetComponentInChildren<TrianleController>();
+        TrianleController trian = gridPos[slotIndex].GetComponentInChildren<TrianleController>();
         // The colour the piece already has is shown at alpha 100/255, and its collider is turned
         // off so it cannot be chosen again.
-        c[trian.Color - 1].GetComponent<SpriteRenderer>().color = new Color(c[trian.Color - 1].GetComponent<SpriteRenderer>().color.r, c[trian.Color - 1].GetComponent<SpriteRenderer>().color.g, c[trian.Color - 1].GetComponent<SpriteRenderer>().color.b, 100 / 255.0f);
-        c[trian.Color - 1].GetComponent<CircleCollider2D>().enabled = false;
+        buttons[trian.Color - 1].GetComponent<SpriteRenderer>().color = new Color(buttons[trian.Color - 1].GetComponent<SpriteRenderer>().color.r, buttons[trian.Color - 1].GetComponent<SpriteRenderer>().color.g, buttons[trian.Color - 1].GetComponent<SpriteRenderer>().color.b, 100 / 255.0f);
+        buttons[trian.Color - 1].GetComponent<CircleCollider2D>().enabled = false;
 
-        DataManager.numDel = cid;
+        DataManager.numDel = slotIndex;
         for (int i = 1; i < gridPos.Length; i++)
         {
-            SpriteRenderer[] child = null;
-            child = gridPos[i].GetComponentsInChildren<SpriteRenderer>();
+            SpriteRenderer[] child = gridPos[i].GetComponentsInChildren<SpriteRenderer>();
             if (child != null)
             {
-                if (i == cid)
+                if (i == slotIndex)
                 {
-                    TrianleRotation prefab = gridPos[i].GetComponent<TrianleRotation>();
-                    prefab.ChangeColor = true;
+                    TrianleRotation slot = gridPos[i].GetComponent<TrianleRotation>();
+                    slot.ChangeColor = true;
 
                     for (int j = 0; j < child.Length; j++)
                     {
@@ -895,8 +889,8 @@ public class GameController : MonoBehaviour {
                 }
                 else
                 {
-                    TrianleRotation prefab = gridPos[i].GetComponent<TrianleRotation>();
-                    prefab.ChangeColor = false;
+                    TrianleRotation slot = gridPos[i].GetComponent<TrianleRotation>();
+                    slot.ChangeColor = false;
                     for (int j = 0; j < child.Length; j++)
                     {
                         child[j].sortingLayerName = "Default";
@@ -917,8 +911,7 @@ public class GameController : MonoBehaviour {
         // With an empty board the hammer panel never opens, because there is nothing to remove.
         if (hasColor) {
             UIManager.Instance.delPanelUI.gameObject.SetActive(show);
-            SpriteRenderer[] child = null;
-            child = gridBg.GetComponentsInChildren<SpriteRenderer>();
+            SpriteRenderer[] child = gridBg.GetComponentsInChildren<SpriteRenderer>();
             if (show) {
                 imgGridBg.GetComponent<SpriteRenderer>().sortingLayerName = "UI";
                 for (int j = 0; j < child.Length; j++)
@@ -934,8 +927,8 @@ public class GameController : MonoBehaviour {
             }
             for (int i = 1; i < gridPos.Length; i++)
             {
-                TrianleRotation prefab = gridPos[i].GetComponent<TrianleRotation>();
-                prefab.HammerOpen = show;
+                TrianleRotation slot = gridPos[i].GetComponent<TrianleRotation>();
+                slot.HammerOpen = show;
             }
             for (int i = 0; i < grids.Length; i++)
             {
@@ -950,8 +943,8 @@ public class GameController : MonoBehaviour {
     public void onShowDislay(bool show) {
         for (int i = 1; i < gridPos.Length; i++)
         {
-            TrianleRotation prefab = gridPos[i].GetComponent<TrianleRotation>();
-            prefab.DisplayOpen = show;
+            TrianleRotation slot = gridPos[i].GetComponent<TrianleRotation>();
+            slot.DisplayOpen = show;
         }
     }
 
@@ -1053,9 +1046,9 @@ public class GameController : MonoBehaviour {
         UIManager.Instance.setGameStypeUI(id);
     }
 
-    public void setLayoutBoom(bool bytrue) {
+    public void setLayoutBoom(bool active) {
         SpriteRenderer[] child = gridPos[0].parent.GetComponentsInChildren<SpriteRenderer>();
-        if (bytrue)
+        if (active)
         {
             for (int i = 0; i < child.Length; i++)
             {
@@ -1284,8 +1277,7 @@ public class GameController : MonoBehaviour {
         UIManager.Instance.activeInGamePanelUI(true);
         gridPos[1].gameObject.SetActive(true);
         gridPos[3].gameObject.SetActive(true);
-        // 54 is the board's grid count and is assumed to match grids.Length.
-        for (int j = 0; j < 54; j++)
+        for (int j = 0; j < grids.Length; j++)
         {
             gridBg.activeGrid(j, true);
             grids[j].colorIndex = -1;
@@ -1303,7 +1295,7 @@ public class GameController : MonoBehaviour {
         UIManager.Instance.tutorialStartPanelUI.showText(id);
         if (id == 1)
         {
-            for (int j = 0; j < 54; j++)
+            for (int j = 0; j < grids.Length; j++)
             {
                 List<Grid> gs = new List<Grid>();
                 if (j == 29 || j == 34 || j == 39 || j == 44)
@@ -1334,7 +1326,7 @@ public class GameController : MonoBehaviour {
         else if (id == 2)
         {
             decorations[1].gameObject.SetActive(true);
-            for (int j = 0; j < 54; j++)
+            for (int j = 0; j < grids.Length; j++)
             {
                 List<Grid> gs = new List<Grid>();
                 List<Grid> gs2 = new List<Grid>();
@@ -1375,7 +1367,7 @@ public class GameController : MonoBehaviour {
         }
         else if (id == 3) {
             decorations[1].gameObject.SetActive(false);
-            for (int j = 0; j < 54; j++)
+            for (int j = 0; j < grids.Length; j++)
             {
                 List<Grid> gs = new List<Grid>();
                 if (j == 29 || j == 34 || j == 39 || j == 44 || j == 30 || j == 36 || j == 41 || j == 45)
@@ -1408,9 +1400,9 @@ public class GameController : MonoBehaviour {
         }
     }
 
-	public void setTrianleUndo(int colorIndex,int count){
+	public void setTrianleUndo(int prefabIndex,int colorIndex){
+		lastPrefabIndex = prefabIndex;
 		lastColorIndex = colorIndex;
-		lastCount = count;
 	}
 
     public void setCenterTrianle(Transform center, int prefabIndex, int colorIndex,float rotation,int slot){

@@ -61,20 +61,20 @@ public class MissionAniEvent : MonoBehaviour
     }
 
     /// <summary>
-    /// Raises the reward images above the board and sets isMove while the reward animation plays;
-    /// setSortLayerEnd undoes both.
+    /// Raises the reward images above the board and sets isRewardShowing while the reward
+    /// animation plays; setSortLayerEnd undoes both.
     /// </summary>
     public void setSortLayerStart()
     {
         coinImg.GetComponent<Canvas>().sortingOrder = 4;
         mainImg.GetComponent<Canvas>().sortingOrder = 5;
-        GameController.instance.extraFlag = true;
+        GameController.instance.isRewardShowing = true;
     }
     public void setSortLayerEnd()
     {
         coinImg.GetComponent<Canvas>().sortingOrder = -2;
         mainImg.GetComponent<Canvas>().sortingOrder = -1;
-        GameController.instance.extraFlag = false;
+        GameController.instance.isRewardShowing = false;
     }
 
     public void ShowInfo()

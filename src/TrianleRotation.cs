@@ -83,7 +83,7 @@ public class TrianleRotation : MonoBehaviour {
 		if (!GameController.instance.isPlaying) {
 			return;
 		}
-		if (GameController.instance.extraFlag) {
+		if (GameController.instance.isRewardShowing) {
 			return;
 		}
 		if (isHammerOpen) {

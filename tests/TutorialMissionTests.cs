@@ -102,7 +102,7 @@ public class TutorialMissionTests
         Assert.Equal(1f, Scene.Get<Image>(scene.ui.inGamePanelUI, "imgLoadMission").fillAmount);
         Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("MissionComplete"));
         Engine.Run(1);
-        Assert.True(scene.game.extraFlag);
+        Assert.True(scene.game.isRewardShowing);
         int other = slot == 3 ? 2 : 3;
         scene.Drag(other, 0);                    // the tray is blocked while the reward shows
         Assert.Equal(2, scene.slots[other].childCount);
@@ -113,7 +113,7 @@ public class TutorialMissionTests
         Engine.Run(6);
         Assert.Equal(coins + 150, DataPrefab.TotalCoin);
         Assert.Equal((coins + 150).ToString(), Text(scene.ui.inGamePanelUI, "txtTotalCoin"));
-        Assert.False(scene.game.extraFlag);
+        Assert.False(scene.game.isRewardShowing);
         Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("MissionIdle"));
         var next = DataManager.EMissionWork;
         Assert.NotEqual("mission3", next.sign);

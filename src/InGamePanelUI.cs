@@ -170,19 +170,19 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
             switch (DataPrefab.Mission)
             {
                 case 600:
-                    DataPrefab.SaveTotalCoin((DataPrefab.TotalCoin + 100));
+                    DataPrefab.SaveTotalCoin(DataPrefab.TotalCoin + 100);
                     DataPrefab.SaveMission(1200);
                     break;
                 case 1200:
-                    DataPrefab.SaveTotalCoin((DataPrefab.TotalCoin + 150));
+                    DataPrefab.SaveTotalCoin(DataPrefab.TotalCoin + 150);
                     DataPrefab.SaveMission(2100);
                     break;
                 case 2100:
-                    DataPrefab.SaveTotalCoin((DataPrefab.TotalCoin + 240));
+                    DataPrefab.SaveTotalCoin(DataPrefab.TotalCoin + 240);
                     DataPrefab.SaveMission(3300);
                     break;
                 case 3300:
-                    DataPrefab.SaveTotalCoin((DataPrefab.TotalCoin + 450));
+                    DataPrefab.SaveTotalCoin(DataPrefab.TotalCoin + 450);
                     DataPrefab.SaveMission(5000);
                     DataPrefab.SaveCoinMission(450);
                     break;
@@ -194,7 +194,7 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
             }
             AddTotalCoin();
             SoundManager.Play_Coin();
-            // MISSION_SCORE now holds the new target saved above, so the label shows the next
+            // DataPrefab.Mission now holds the new target saved above, so the label shows the next
             // goal.
             txtStarText.text = DataPrefab.Mission.ToString();
             starTextAni.Rebind();
@@ -228,12 +228,12 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
     /// <summary>
     /// Set Text talk active special combo
     /// </summary>
-    /// <param name="i"></param>
-    public void setTalkShow( int i)
+    /// <param name="count"></param>
+    public void setTalkShow( int count)
     {
         // A value of -1 gives the opening message, 2 to 4 give rising praise, and 0, 1 and
         // anything above 4 fall to the default.
-        switch (i)
+        switch (count)
         {
             case -1:
                 txtStarTextBonus.text = "Good Luck!";
@@ -335,7 +335,7 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
         }
        bestScoreG.GetComponent<RectTransform>().localPosition =  new Vector2(posXBestScore,17);
         totalCoinG.GetComponent<RectTransform>().localPosition = new Vector2(posXBestScore, -41);
-        posCoin.GetComponent<RectTransform>().localPosition = new Vector2(posXBestScore, -41);
+        posCoin.localPosition = new Vector2(posXBestScore, -41);
     }
     private void UpdateTotalCoinText(int value)
     {
@@ -366,8 +366,8 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
     /// </summary>
     public void UpdateMissionLoad( )
     {
-        // If missionLoadCount and missionLoadTarget are both integers, this division truncates,
-        // and the bar jumps from 0 straight to 1.
+        // If currentValue and targetValuer were integers, this division would truncate, and the
+        // bar would jump from 0 straight to 1.
         iTween.ValueTo(gameObject, iTween.Hash("from", imgLoadMission.fillAmount, "to", (DataManager.EMissionWork.currentValue /
             DataManager.EMissionWork.targetValuer), "onupdate",
             "WaitUpdateMissinLoad", "onupdatetarget", gameObject, "time", 0.2f));
@@ -386,9 +386,9 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
     {
         // Delays the completion animation until pending charge-bar bonuses finish: 3.5 seconds
         // when both fired, 2.1 seconds when only one did.
-        if (UIManager.Instance.inGamePanelUI.wasLoadBoom || UIManager.Instance.inGamePanelUI.wasLoadSpecial)
+        if (wasLoadBoom || wasLoadSpecial)
         {
-            if (UIManager.Instance.inGamePanelUI.wasLoadBoom && UIManager.Instance.inGamePanelUI.wasLoadSpecial)
+            if (wasLoadBoom && wasLoadSpecial)
             {
                 Invoke("waitMissionCompleteAni", 3.5f);
             }
@@ -416,7 +416,7 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
     public void btnDelClick()
     {
         SoundManager.Play_Click();
-        // The tool opens only when the coin total covers that tool's default count.
+        // The tool opens only when the coin total covers that tool's price.
         if (DataPrefab.TotalCoin >= DataPrefab.DelPrice)
         {
             UIManager.Instance.activeDelPanelUI(!UIManager.Instance.delPanelUI.gameObject.activeSelf);
@@ -433,10 +433,10 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
             UIManager.Instance.activeHammerPanelUI(!UIManager.Instance.delPanelUI.gameObject.activeSelf);
         }
     }
-    public void btnPauseClick(bool b)
+    public void btnPauseClick(bool active)
     {
         SoundManager.Play_Click();
-        UIManager.Instance.activePausePanelUI(b);
+        UIManager.Instance.activePausePanelUI(active);
     }
     public void btnHelpClick()
     {
@@ -453,31 +453,31 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
             dislayPanel.gameObject.SetActive(true);
             // Slides the theme panel up to y 100 and its button to y 200 in local space. Closing
             // slides both to 0 and hides them when the tween completes.
-            iTween.MoveTo((dislayPanel.gameObject), iTween.Hash("y", (60+40), "islocal", true, "time", 0.3f));
+            iTween.MoveTo(dislayPanel.gameObject, iTween.Hash("y", 100, "islocal", true, "time", 0.3f));
             btnDislayPanel.gameObject.SetActive(true);
-            iTween.MoveTo((btnDislayPanel.gameObject), iTween.Hash("y", ((60+40)+100), "islocal", true, "time", 0.3f));
+            iTween.MoveTo(btnDislayPanel.gameObject, iTween.Hash("y", 200, "islocal", true, "time", 0.3f));
         }
         else
         {
             // Both tweens call unactiveBtnDislay on completion, so it runs twice. That is harmless
             // because it only hides objects.
-            iTween.MoveTo((dislayPanel.gameObject), iTween.Hash("y", 0, "islocal", true, "oncomplete", "unactiveBtnDislay", "oncompletetarget", gameObject, "time", 0.3f));
-            iTween.MoveTo((btnDislayPanel.gameObject), iTween.Hash("y", 0, "islocal", true, "oncomplete", "unactiveBtnDislay", "oncompletetarget", gameObject, "time", 0.3f));
+            iTween.MoveTo(dislayPanel.gameObject, iTween.Hash("y", 0, "islocal", true, "oncomplete", "unactiveBtnDislay", "oncompletetarget", gameObject, "time", 0.3f));
+            iTween.MoveTo(btnDislayPanel.gameObject, iTween.Hash("y", 0, "islocal", true, "oncomplete", "unactiveBtnDislay", "oncompletetarget", gameObject, "time", 0.3f));
         }
     }
-    public void btnDislayClick(bool b)
+    public void btnDislayClick(bool show)
     {
-        if (b)
+        if (show)
         {
             dislayPanel.gameObject.SetActive(true);
-            iTween.MoveTo((dislayPanel.gameObject), iTween.Hash("y", (60 + 40), "islocal", true, "time", 0.3f));
+            iTween.MoveTo(dislayPanel.gameObject, iTween.Hash("y", 100, "islocal", true, "time", 0.3f));
             btnDislayPanel.gameObject.SetActive(true);
-            iTween.MoveTo((btnDislayPanel.gameObject), iTween.Hash("y", ((60 + 40) + 100), "islocal", true, "time", 0.3f));
+            iTween.MoveTo(btnDislayPanel.gameObject, iTween.Hash("y", 200, "islocal", true, "time", 0.3f));
         }
         else
         {
-            iTween.MoveTo((dislayPanel.gameObject), iTween.Hash("y", 0, "islocal", true, "oncomplete", "unactiveBtnDislay", "oncompletetarget", gameObject, "time", 0.3f));
-            iTween.MoveTo((btnDislayPanel.gameObject), iTween.Hash("y", 0, "islocal", true, "oncomplete", "unactiveBtnDislay", "oncompletetarget", gameObject, "time", 0.3f));
+            iTween.MoveTo(dislayPanel.gameObject, iTween.Hash("y", 0, "islocal", true, "oncomplete", "unactiveBtnDislay", "oncompletetarget", gameObject, "time", 0.3f));
+            iTween.MoveTo(btnDislayPanel.gameObject, iTween.Hash("y", 0, "islocal", true, "oncomplete", "unactiveBtnDislay", "oncompletetarget", gameObject, "time", 0.3f));
         }
     }
     private void unactiveBtnDislay()
@@ -528,7 +528,7 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
     /// <param name="position"></param>
     public void intanceSpecially(Vector3 position)
     {
-        Transform tran = Instantiate(speciallyTran, position, Quaternion.identity).GetComponent<Transform>();
+        Instantiate(speciallyTran, position, Quaternion.identity);
     }
     /// <summary>
     /// Update SpecialLoad
@@ -588,7 +588,7 @@ public class InGamePanelUI : MonoBehaviour , IPointerClickHandler
     /// <param name="pos"></param>
     public void intanceBoomMakeEffect( Vector3 pos)
     {
-        Transform tran = Instantiate(boomMakeTran, pos, Quaternion.identity).GetComponent<Transform>();
+        Instantiate(boomMakeTran, pos, Quaternion.identity);
     }
     /// <summary>
     /// Update BoomLoad

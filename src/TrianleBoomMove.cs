@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// Places a newly bought bomb into the first of slots 1 to 3 that is empty or holds a non-bomb
+/// Places a newly spawned bomb into the first of slots 1 to 3 that is empty or holds a non-bomb
 /// piece, falling back to slot 1.
 /// </summary>
 public class TrianleBoomMove : MonoBehaviour

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A draggable piece made of Trianle children; while bought it follows the pointer and on release
+/// A draggable piece made of Trianle children; while held it follows the pointer and on release
 /// either lands on the board or falls back to its slot.
 /// </summary>
 public class TrianleController : MonoBehaviour {
@@ -14,8 +14,8 @@ public class TrianleController : MonoBehaviour {
 
 	[HideInInspector] public bool isCheckwinning;
 	Vector2 pos;
-	bool isBuy;
-	bool iscolor = false;
+	bool isHeld;
+	bool isLifted = false;
 	int indexPos = 1;
 	int color=-1;
 	Trianle[] tri;
@@ -36,7 +36,7 @@ public class TrianleController : MonoBehaviour {
 			// A release lands only when every child triangle has a board index; any -1 sends the
 			// piece back.
 			if (checkSetColor ()) {
-				if (isBuy) {
+				if (isHeld) {
 					if (DataPrefab.Tutorial) {
 						TutorialScript.instance.Stop ();
 					}
@@ -93,7 +93,7 @@ public class TrianleController : MonoBehaviour {
 					}
 					DataManager.index = indexPos;
 				}
-			} else if (isBuy) {
+			} else if (isHeld) {
 				SoundManager.Play_TrianleFall ();
 				transform.localPosition = new Vector3 (0, 0, 0);
 				if (_id == 10) {
@@ -111,15 +111,15 @@ public class TrianleController : MonoBehaviour {
 				}
 			}
 			// Reset on every release, whether or not this piece was being dragged.
-			isBuy = false;
-			iscolor = false;
+			isHeld = false;
+			isLifted = false;
 		}
 
-		if (isBuy) {
+		if (isHeld) {
 			// Once dragged more than 0.3 units from its slot, the piece grows to full size and is
 			// lifted 1 unit above the pointer.
 			if (transform.localPosition.magnitude > 0.3f) {
-				iscolor = true;
+				isLifted = true;
 				pos = new Vector2 (0,1f);
 				if (_id == 10) {
 					transform.localScale = new Vector3 (0.6f, 0.6f, 1);
@@ -141,7 +141,7 @@ public class TrianleController : MonoBehaviour {
 	}
 
 	void LateUpdate(){
-		if (isBuy) {
+		if (isHeld) {
 			// Hover highlight is only for normal pieces; when the fit fails, each child's index is
 			// reset to -1, which also makes the next release fall back.
 			if (_id != 10 && _id != 11) {
@@ -214,12 +214,12 @@ public class TrianleController : MonoBehaviour {
 	/// Children are hidden and shown again 1.5 seconds later; Invoke runs once for each child, so
 	/// the show step repeats.
 	/// </summary>
-	public void colorChange(int i){
+	public void colorChange(int newColor){
 		for (int t = 0; t < tri.Length; t++) {
-			tri [t].GetComponent<SpriteRenderer> ().color = DataManager.listColor [i];
-			tri [t].setColor (i);
-			color = i;
-			tri [t].transform.GetChild(0).GetComponent<SpriteRenderer> ().sprite = triColorSprite [i-1];
+			tri [t].GetComponent<SpriteRenderer> ().color = DataManager.listColor [newColor];
+			tri [t].setColor (newColor);
+			color = newColor;
+			tri [t].transform.GetChild(0).GetComponent<SpriteRenderer> ().sprite = triColorSprite [newColor-1];
 			tri [t].gameObject.SetActive (false);
 			Invoke ("waitEnableTriSprite", 1.5f);
 		}
@@ -273,14 +273,14 @@ public class TrianleController : MonoBehaviour {
 		return tri [0].isBoom;
 	}
 
-	public bool buy{
-		get{ return isBuy; }
-		set{ isBuy = value; }
+	public bool held{
+		get{ return isHeld; }
+		set{ isHeld = value; }
 	}
 
-	public bool IsColor{
-		get{ return iscolor; }
-		set{ iscolor = value; }
+	public bool IsLifted{
+		get{ return isLifted; }
+		set{ isLifted = value; }
 	}
 
 	public Vector2 posAdd{

@@ -58,13 +58,13 @@ public class TrianleRotation : MonoBehaviour {
 	public void Rotation(){
 		if (transform.childCount > 1 && hitTri != null) {
 			TrianleController tri = transform.GetChild (1).GetComponent<TrianleController> ();
-			if (tri.IsColor) {
+			if (tri.IsLifted) {
 				return;
 			}
 			SoundManager.Play_Rotate ();
 			hitTri = transform.GetChild (1);
 			tri.rotation ();
-			tri.buy = true;
+			tri.held = true;
 			// Each tap turns the piece 60 degrees clockwise; the angle drops below -360 and is
 			// then reset to -60, for example -360 becomes -420 and then -60.
 			rotation -= 60;
@@ -98,7 +98,7 @@ public class TrianleRotation : MonoBehaviour {
 		if (UIManager.Instance.inGamePanelUI.WasLoadBoom || UIManager.Instance.inGamePanelUI.WasLoadSpecial) {
 			return;
 		}
-		// In delete mode the press removes the piece, charges coinDel and doubles the price for
+		// In delete mode the press removes the piece, charges DelPrice and doubles the price for
 		// the next delete.
 		if (transform.childCount > 1) {
 			if (!isDel) {//for Rotate
@@ -112,7 +112,7 @@ public class TrianleRotation : MonoBehaviour {
 				if (tri.isCheckwinning) {
 					return;
 				}
-				tri.buy = true;
+				tri.held = true;
 				tri.posAdd = offset;
 				if (tri.checkIsBoom ()) {
 					GameController.instance.setLayoutBoom (true);

@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
-/// Swaps the bomb sprite each frame: index 1 when bought, 0 otherwise, so the array needs two
+/// Swaps the bomb sprite each frame: index 1 when held, 0 otherwise, so the array needs two
 /// sprites.
 /// </summary>
 public class trianleBoomScript : MonoBehaviour
@@ -27,7 +27,7 @@ public class trianleBoomScript : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (trianleController.buy)
+        if (trianleController.held)
         {
             mainSprite_render.sprite = boomTrianleSprite[1];
         }

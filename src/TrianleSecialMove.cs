@@ -8,7 +8,7 @@ public class TrianleSecialMove : MonoBehaviour {
 
 	void Start () {
 		int indexPos = -1;
-		for (int i = 1; i < 4; i++) {
+		for (int i = 1; i < GameController.instance.gridPos.Length; i++) {
 			if (GameController.instance.gridPos [i].childCount > 1) {
 				TrianleController tri = GameController.instance.gridPos [i].GetChild (1).GetComponent<TrianleController> ();
 				if (!tri.checkIsBoom ()) {

@@ -80,9 +80,8 @@ public class DataPrefab {
 		// would yield values that DateTimeOffset may reject.
 		var text = date.ToString ("yyyy,MM,dd,HH,mm,ss");
 		string[] words = text.Split(',');
-		DateTimeOffset oldDate = new DateTimeOffset (int.Parse(words[0]),int.Parse(words[1]),int.Parse(words[2]), 0, 0, 0, TimeSpan.Zero);
+		_timeSubmit = new DateTimeOffset (int.Parse(words[0]),int.Parse(words[1]),int.Parse(words[2]), 0, 0, 0, TimeSpan.Zero);
 
-		_timeSubmit = oldDate;
 		StStorageLocal.put ("DateTime", text);
 
 	}
@@ -94,8 +93,7 @@ public class DataPrefab {
 		// int.Parse.
 		if (csv != string.Empty) {
 			string[] words = csv.Split (',');
-			DateTimeOffset oldDate = new DateTimeOffset (int.Parse (words [0]), int.Parse (words [1]), int.Parse (words [2]), 0, 0, 0, TimeSpan.Zero);
-			_timeSubmit = oldDate;
+			_timeSubmit = new DateTimeOffset (int.Parse (words [0]), int.Parse (words [1]), int.Parse (words [2]), 0, 0, 0, TimeSpan.Zero);
 		} else {
 			// This fixed fallback date means a first run never matches today's date.
 			_timeSubmit = new DateTimeOffset (2017, 5, 12, 10, 40, 27, TimeSpan.Zero);
@@ -296,7 +294,7 @@ public class DataPrefab {
 
 	public static void SaveComboHexa(string value){
 		_hexaCombo = value;
-		StStorageLocal.put ("Combo",value.ToString());
+		StStorageLocal.put ("Combo",value);
 	}
 
 	public static string GetComboHexa(){

@@ -56,8 +56,7 @@ public static class GameLanguage
 		if(file==null || file.Length == 0) {
 			file = loadLanguageFile(SystemLanguage.English);
 		}
-		GameLanguage.GameTexts _texts = new GameLanguage.GameTexts(file);
-		return _texts;
+		return new GameLanguage.GameTexts(file);
 	}
 
 	private static string loadLanguageFile(SystemLanguage language)

@@ -85,7 +85,7 @@ public class PurchaseInappHandler : MonoBehaviour
 
 	public void Purchase(UnityEvent myEvent, int typePack)
 	{
-		friendMyEvent = myEvent;
+		purchaseEvent = myEvent;
 
 		if(typePack == 6){
 			OpenIAB.queryInventory();
@@ -108,13 +108,13 @@ public class PurchaseInappHandler : MonoBehaviour
 		}
 	}
 	void successpurchase(string idpack){
-		friendMyEvent.Invoke();
+		purchaseEvent.Invoke();
 	}
 
 	#region Event handlers
 	//Billing supported?
 
-	private UnityEvent friendMyEvent;
+	private UnityEvent purchaseEvent;
 	private System.Object moLock = new System.Object();
 
 	void billingSupportedEvent()
@@ -133,7 +133,7 @@ public class PurchaseInappHandler : MonoBehaviour
 
 		Purchase iapPurchase = inventory.GetPurchase("locksuccess_turbohexa_removeads");
 		if(iapPurchase != null){
-			friendMyEvent.Invoke();
+			purchaseEvent.Invoke();
 			PlayerPrefs.SetInt ("removeads", 1);
 			GlobalFunction.isRemoveAds = true;
 			GlobalFunction.showBannerAds(false);

@@ -47,8 +47,7 @@ public class SaveGetJsonDataFromLocalStorege{
 	/// parsed as int, so a fractional value fails.
 	/// </summary>
 	public static List<EMission> GetListEMissionFromLocalStorege(){
-		List<Dictionary<string, string>> data = new List<Dictionary<string, string>> ();
-		data = GetListFromLocalStorege ("mission");
+		List<Dictionary<string, string>> data = GetListFromLocalStorege ("mission");
 		List<EMission> _list = new List<EMission> ();
 		for (var i = 0; i < data.Count; i++) {
 			EMission _temp = new EMission ();
@@ -105,8 +104,7 @@ public class SaveGetJsonDataFromLocalStorege{
 	 * Example get list Dictionary<string, string>
 	 */
 	public static void ExampleGetListFromLocalStorege(){
-		List<Dictionary<string, string>> data = new List<Dictionary<string, string>> ();
-		data = SaveGetJsonDataFromLocalStorege.GetListFromLocalStorege ("NhanVien");
+		List<Dictionary<string, string>> data = SaveGetJsonDataFromLocalStorege.GetListFromLocalStorege ("NhanVien");
 	}
 
 	/// <summary>
@@ -149,7 +147,7 @@ public class SaveGetJsonDataFromLocalStorege{
 
 	public static ArrayList GetKeys(JSONClass _data){
 		ArrayList _key = new ArrayList ();
-		foreach(KeyValuePair<string,JSONNode> key in (JSONClass)_data){
+		foreach(KeyValuePair<string,JSONNode> key in _data){
 			_key.Add (key.Key);
 		}
 		return _key;

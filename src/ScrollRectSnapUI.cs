@@ -31,9 +31,7 @@ public class ScrollRectSnapUI : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		
-		int lenButton = bttn.Length;
-
-		float rateChange = (float)hParentStart / wParentStart;
+		float rateChange = hParentStart / wParentStart;
 		
 		float curHeight = myParent.rect.height;
 

@@ -13,7 +13,7 @@ public class SetSizeRectTranformAutoBySceneWidth : MonoBehaviour {
 		if(rectTransform == null)
 			return;
 
-		float rateChange = (float) hParentStart / wParentStart;
+		float rateChange = hParentStart / wParentStart;
 
 		if(isByWidthScene){
 			float curwidth = myParent.rect.width;

@@ -13,7 +13,7 @@ public class SetSizeTextAutoBySceneWidth : MonoBehaviour {
 
 		float oldSize = textvalue.fontSize;
 
-		float rateChange = (float) hParentStart / oldSize;
+		float rateChange = hParentStart / oldSize;
 
 		float curHeight = myParent.rect.height;
 

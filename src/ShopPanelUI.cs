@@ -23,10 +23,9 @@ public class ShopPanelUI : MonoBehaviour, IPointerClickHandler {
 	}
 
 	public void btnBuyCoin(int typePack){
-		int typePackc = typePack;
 		UnityEvent myEvent = new UnityEvent();
-		myEvent.AddListener(() => addCoin(typePackc));
-		GlobalFunction.purchase(typePackc,myEvent);
+		myEvent.AddListener(() => addCoin(typePack));
+		GlobalFunction.purchase(typePack,myEvent);
 	}
 
 	public void addCoin(int typeOfCoin){
@@ -72,10 +71,10 @@ public class ShopPanelUI : MonoBehaviour, IPointerClickHandler {
 	public void callrestorepurchase(){
 	}
 
-	public void btnRestoreClick(int aa){
+	public void btnRestoreClick(int typePack){
 		UnityEvent myEvent = new UnityEvent();
 		myEvent.AddListener(() => callrestorepurchase());
-		GlobalFunction.purchase(aa,myEvent);
+		GlobalFunction.purchase(typePack,myEvent);
 	}
 
 	public void btnClose(){

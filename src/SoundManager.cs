@@ -40,7 +40,7 @@ public class SoundManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Background music follows isBgSound; every other effect follows isSound.
+    /// Background music follows Music; every other effect follows Sound.
     /// </summary>
     public static void Play_Bg()
     {

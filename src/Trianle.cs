@@ -45,7 +45,7 @@ public class Trianle : MonoBehaviour
     {
         if (move)
         {
-            // Special pieces snap a half-transparent highlight to any text cell within 0.4 units
+            // Special pieces snap a half-transparent highlight to any inner point within 0.4 units
             // and hide it once that cell is between 0.4 and 0.6 units away.
             if (isSpecial)
             {
@@ -188,7 +188,7 @@ public class Trianle : MonoBehaviour
     }
 
     /// <summary>
-    /// n must be a valid index into DataManager.colors.
+    /// n must be a valid index into DataManager.listColor.
     /// </summary>
     public void setColor(int n)
     {

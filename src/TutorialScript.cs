@@ -49,8 +49,8 @@ public class TutorialScript : MonoBehaviour {
 		hand [1].gameObject.SetActive (false);
 	}
 
-	public void activeTutorialCompleteUI(bool h){
-		CompleteUI.gameObject.SetActive (h);
+	public void activeTutorialCompleteUI(bool active){
+		CompleteUI.gameObject.SetActive (active);
 	}
 
 }

@@ -29,7 +29,7 @@ public class imgHammerScript : MonoBehaviour
             particles[1].transform.localScale = new Vector3(particles[1].transform.localScale.x, 0f, -particles[1].transform.localScale.z);
             particles[1].transform.localPosition = new Vector3(particles[1].transform.localPosition.x, -particles[1].transform.localPosition.y, particles[1].transform.localPosition.z);
         }
-        // The colour must be read from gridList above before it is cleared here to -1.
+        // The colour must be read from grids above before it is cleared here to -1.
         GameController.instance.gridBg.setColor(r, 0);
         GameController.instance.setColorIndex(r, -1);
         GameController.instance.destroyBgNext(r);

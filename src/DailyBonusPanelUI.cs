@@ -25,7 +25,7 @@ public class DailyBonusPanelUI : MonoBehaviour,IPointerClickHandler {
 			
 		// Local wall-clock time with the offset forced to zero; the string round trip drops
 		// fractions of a second.
-		DateTimeOffset o = new DateTimeOffset(int.Parse(dateTime[0]),int.Parse(dateTime[1]),int.Parse(dateTime[2]),int.Parse(dateTime[3]),int.Parse(dateTime[4]),int.Parse(dateTime[5]),TimeSpan.Zero);
+		DateTimeOffset now = new DateTimeOffset(int.Parse(dateTime[0]),int.Parse(dateTime[1]),int.Parse(dateTime[2]),int.Parse(dateTime[3]),int.Parse(dateTime[4]),int.Parse(dateTime[5]),TimeSpan.Zero);
 		
 		// Counts above 5 go back to -1, so the next one-day step gives index 0.
 		if(DataPrefab.DailyCount>5)
@@ -33,7 +33,7 @@ public class DailyBonusPanelUI : MonoBehaviour,IPointerClickHandler {
 			DataPrefab.SaveDailyCount(-1);
 		}
 		// Two or more days away breaks the streak: back to day 0, which pays 400.
-		if((o-DataPrefab.TimeSubmit).TotalDays>=2)
+		if((now-DataPrefab.TimeSubmit).TotalDays>=2)
 		{
 			DataPrefab.SaveDailyCount(0);
 			// Starts at 1, so slot 0 keeps its current look here.
@@ -56,7 +56,7 @@ public class DailyBonusPanelUI : MonoBehaviour,IPointerClickHandler {
 		{
 			// Between one and two days: advance one day; earlier slots show as claimed with sprite
 			// 1, today and later as pending.
-			if((o-DataPrefab.TimeSubmit).TotalDays>=1)
+			if((now-DataPrefab.TimeSubmit).TotalDays>=1)
 			{
 				DataPrefab.SaveDailyCount(DataPrefab.DailyCount+1);
 				for(int i = 0;i<dailyBonusBgs.Length;i++)

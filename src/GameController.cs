@@ -472,24 +472,24 @@ public class GameController : MonoBehaviour {
 
         for (int j = 0; j < nodesWin.Count; j++)
         {
-            int id=-1;
+            int colorIndex=-1;
             for (int i = 0; i < nodesWin[j].grids.Length; i++)
             {
                 if (nodesWin[j].grids[i].colorIndex != -1)
                 {
-                    id = nodesWin[j].grids[i].colorIndex;
+                    colorIndex = nodesWin[j].grids[i].colorIndex;
                     break;
                 }
             }
 
             Transform hexaEffect = Instantiate (hexaEffectPrefab, nodesWin[j].transform.position, Quaternion.identity).GetComponent<Transform>();
             for (int i = 0; i < hexaEffect.childCount; i++) {
-                if (id == -1)
+                if (colorIndex == -1)
                 {
                     hexaEffect.GetChild(i).GetComponent<SpriteRenderer>().color = Color.white;
                 }
                 else {
-                    hexaEffect.GetChild(i).GetComponent<SpriteRenderer>().color = DataManager.listColor[id];
+                    hexaEffect.GetChild(i).GetComponent<SpriteRenderer>().color = DataManager.listColor[colorIndex];
                 }
             }
 

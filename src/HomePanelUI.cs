@@ -8,8 +8,8 @@ public class HomePanelUI : MonoBehaviour
 	[SerializeField]Transform menuButton;
 	[SerializeField]Sprite[] settingSprites;
 	[SerializeField]Image[] settingImages;
-	Image[] settingImages1;
-	Image[] settingImages2;
+	Image[] setGroupImages;
+	Image[] menuButtonImages;
 
 	public void btnPlay()
 	{
@@ -31,8 +31,8 @@ public class HomePanelUI : MonoBehaviour
 	{	
 		// GetComponentsInChildren includes the parent's own Image first, so index 0 may be the
 		// group itself; each group needs at least two Images.
-		settingImages1 = setGroup.GetComponentsInChildren<Image> ();
-		settingImages2 =menuButton.GetComponentsInChildren<Image> ();
+		setGroupImages = setGroup.GetComponentsInChildren<Image> ();
+		menuButtonImages =menuButton.GetComponentsInChildren<Image> ();
 	}
 	void OnEnable()
 	{
@@ -43,11 +43,11 @@ public class HomePanelUI : MonoBehaviour
 		menuButton.localPosition = Vector2.zero;
 		setGroup.localPosition = Vector2.zero;
 
-		settingImages1[0].color = new Color(settingImages1[0].color.r, settingImages1[0].color.g, settingImages1[0].color.b, 0);
-		settingImages1[1].color = new Color(settingImages1[1].color.r, settingImages1[1].color.g, settingImages1[1].color.b, 0);
+		setGroupImages[0].color = new Color(setGroupImages[0].color.r, setGroupImages[0].color.g, setGroupImages[0].color.b, 0);
+		setGroupImages[1].color = new Color(setGroupImages[1].color.r, setGroupImages[1].color.g, setGroupImages[1].color.b, 0);
 
-		settingImages2[0].color = new Color(settingImages2[0].color.r, settingImages2[0].color.g, settingImages2[0].color.b, 0);
-		settingImages2[1].color = new Color(settingImages2[1].color.r, settingImages2[1].color.g, settingImages2[1].color.b, 0);
+		menuButtonImages[0].color = new Color(menuButtonImages[0].color.r, menuButtonImages[0].color.g, menuButtonImages[0].color.b, 0);
+		menuButtonImages[1].color = new Color(menuButtonImages[1].color.r, menuButtonImages[1].color.g, menuButtonImages[1].color.b, 0);
 
 	}
 	public void btnRate()
@@ -114,11 +114,11 @@ public class HomePanelUI : MonoBehaviour
 	{
 		// valueOpacity runs 0..100; the first image peaks at alpha 25/255 (about 0.1), the second
 		// at 1. At 50 they are 0.049 and 0.5.
-		settingImages1[0].color = new Color(settingImages1[0].color.r, settingImages1[0].color.g, settingImages1[0].color.b, valueOpacity*25/(255*100)); 
-		settingImages1[1].color = new Color(settingImages1[1].color.r, settingImages1[1].color.g, settingImages1[1].color.b, valueOpacity*255/(255*100)); 
+		setGroupImages[0].color = new Color(setGroupImages[0].color.r, setGroupImages[0].color.g, setGroupImages[0].color.b, valueOpacity*25/(255*100)); 
+		setGroupImages[1].color = new Color(setGroupImages[1].color.r, setGroupImages[1].color.g, setGroupImages[1].color.b, valueOpacity*255/(255*100)); 
 
-		settingImages2[0].color = new Color(settingImages2[0].color.r, settingImages2[0].color.g, settingImages2[0].color.b, valueOpacity*25/(255*100));
-		settingImages2[1].color = new Color(settingImages2[1].color.r, settingImages2[1].color.g, settingImages2[1].color.b, valueOpacity*255/(255*100));
+		menuButtonImages[0].color = new Color(menuButtonImages[0].color.r, menuButtonImages[0].color.g, menuButtonImages[0].color.b, valueOpacity*25/(255*100));
+		menuButtonImages[1].color = new Color(menuButtonImages[1].color.r, menuButtonImages[1].color.g, menuButtonImages[1].color.b, valueOpacity*255/(255*100));
 
 	}
 	public void btnQuitGame()

@@ -10,29 +10,29 @@ public class imgHammerScript : MonoBehaviour
     {
         SoundManager.Play_Hammer();
         // The grid index is read from the parent's name, which must end in "(n)"; for "Grid (12)"
-        // l is 5 and the substring of length 2 gives 12. A name without a number there makes
+        // open is 5 and the substring of length 2 gives 12. A name without a number there makes
         // int.Parse throw.
-        int l = transform.parent.name.IndexOf('(');
-        int r = int.Parse(transform.parent.name.Substring(l + 1, transform.parent.name.Length - (l + 2)));
+        int open = transform.parent.name.IndexOf('(');
+        int id = int.Parse(transform.parent.name.Substring(open + 1, transform.parent.name.Length - (open + 2)));
         Transform obj = Instantiate(particlePrefab, transform.position, Quaternion.Euler(0f, 0f, 0f)).GetComponent<Transform>();
         ParticleSystem[] particles = obj.GetComponentsInChildren<ParticleSystem>();
         // Assumes the prefab holds at least two particle systems; only the first two are tinted.
         for (int i = 0; i < 2; i++)
         {
             var shape = particles[i].main;
-            shape.startColor = new ParticleSystem.MinMaxGradient(DataManager.listColor[GameController.instance.grids[r].colorIndex]);
+            shape.startColor = new ParticleSystem.MinMaxGradient(DataManager.listColor[GameController.instance.grids[id].colorIndex]);
         }
         // For a downward cell the second system is flattened and mirrored on y so the effect
         // matches the triangle's orientation.
-        if (!GameController.instance.grids[r].isUp)
+        if (!GameController.instance.grids[id].isUp)
         {
             particles[1].transform.localScale = new Vector3(particles[1].transform.localScale.x, 0f, -particles[1].transform.localScale.z);
             particles[1].transform.localPosition = new Vector3(particles[1].transform.localPosition.x, -particles[1].transform.localPosition.y, particles[1].transform.localPosition.z);
         }
         // The colour must be read from grids above before it is cleared here to -1.
-        GameController.instance.gridBg.setColor(r, 0);
-        GameController.instance.setColorIndex(r, -1);
-        GameController.instance.destroyBgNext(r);
+        GameController.instance.gridBg.setColor(id, 0);
+        GameController.instance.setColorIndex(id, -1);
+        GameController.instance.destroyBgNext(id);
         // The price is charged, then doubled for the next use, so successive hammers cost 1x, 2x,
         // 4x the base.
         DataPrefab.SaveTotalCoin(DataPrefab.TotalCoin - DataPrefab.HammerPrice);

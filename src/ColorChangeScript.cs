@@ -8,11 +8,11 @@ public class ColorChangeScript : MonoBehaviour {
 	[SerializeField] int color;
 
 	/// <summary>
-	/// Gives this colour to the piece in tray slot numDel, charges the colour-change price and
-	/// doubles it for the next use, then closes the panel.
+	/// Gives this colour to the piece in tray slot colorChangeSlot, charges the colour-change price
+	/// and doubles it for the next use, then closes the panel.
 	/// </summary>
 	void OnMouseDown(){
-		TrianleController trian = GameController.instance.gridPos[DataManager.numDel].GetComponentInChildren<TrianleController>();
+		TrianleController trian = GameController.instance.gridPos[DataManager.colorChangeSlot].GetComponentInChildren<TrianleController>();
 		trian.colorChange(color);
 		SoundManager.Play_ColorChange();
 		Instantiate(GameController.instance.colorChangeEffect, trian.transform.position, Quaternion.identity);

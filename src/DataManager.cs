@@ -53,9 +53,9 @@ public class DataManager
 
 	public static bool isEffect = false;
 	public static int countStartEffect = 0;
-	public static int index = 1;
+	public static int lastPlacedSlot = 1;
 	public static bool openColorMobile;
-	public static int numDel;
+	public static int colorChangeSlot;
 
 	public static void loadData()
 	{

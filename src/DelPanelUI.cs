@@ -6,8 +6,8 @@ public class DelPanelUI : MonoBehaviour,IPointerClickHandler {
 	{
 		if(eventData.pointerEnter.name=="DelPanelUI")
 		{
-			// Backdrop clicks close the panel only while numDel is non-zero.
-			if(DataManager.numDel!=0)
+			// Backdrop clicks close the panel only while colorChangeSlot is non-zero.
+			if(DataManager.colorChangeSlot!=0)
 			{
 				UIManager.Instance.activeColorChangePanelUI(false);
 			}

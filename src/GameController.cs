@@ -421,7 +421,7 @@ public class GameController : MonoBehaviour {
         {
             // A move that completes nothing still shifts the tray right away. With a win, the
             // shift happens inside waitAddScore after the delay.
-            posChange(DataManager.index);
+            posChange(DataManager.lastPlacedSlot);
         }
     }
 
@@ -529,7 +529,7 @@ public class GameController : MonoBehaviour {
             UIManager.Instance.inGamePanelUI.setAddBoomLoad(0.333333f);
         }
 
-        posChange(DataManager.index);
+        posChange(DataManager.lastPlacedSlot);
         switch (DataManager.EMissionWork.sign)
         {
             case "mission1":
@@ -823,7 +823,7 @@ public class GameController : MonoBehaviour {
         // chosen.
         colorChangePanel.gameObject.SetActive(false);
         DataManager.openColorMobile = active;
-        DataManager.numDel = 0;
+        DataManager.colorChangeSlot = 0;
         for (int i = 1; i < gridPos.Length; i++)
         {
             TrianleRotation slot = gridPos[i].GetComponent<TrianleRotation>();
@@ -871,7 +871,7 @@ public class GameController : MonoBehaviour {
         buttons[trian.Color - 1].GetComponent<SpriteRenderer>().color = new Color(buttons[trian.Color - 1].GetComponent<SpriteRenderer>().color.r, buttons[trian.Color - 1].GetComponent<SpriteRenderer>().color.g, buttons[trian.Color - 1].GetComponent<SpriteRenderer>().color.b, 100 / 255.0f);
         buttons[trian.Color - 1].GetComponent<CircleCollider2D>().enabled = false;
 
-        DataManager.numDel = slotIndex;
+        DataManager.colorChangeSlot = slotIndex;
         for (int i = 1; i < gridPos.Length; i++)
         {
             SpriteRenderer[] child = gridPos[i].GetComponentsInChildren<SpriteRenderer>();

@@ -79,10 +79,10 @@ public class MissionAniEvent : MonoBehaviour
 
     public void ShowInfo()
     {
-        string s1 = GameLanguage.getText(DataManager.EMissionWork.description);
+        string text = GameLanguage.getText(DataManager.EMissionWork.description);
         // "##" in the localized text becomes the round count and "$$" the coin reward.
-        s1 = s1.Replace("##", DataManager.EMissionWork.targetValuer.ToString());
-        s1 = s1.Replace("$$", DataManager.EMissionWork.reward.ToString());
+        text = text.Replace("##", DataManager.EMissionWork.targetValuer.ToString());
+        text = text.Replace("$$", DataManager.EMissionWork.reward.ToString());
         // Toggles: if the text is showing it slides out, otherwise it slides in. Rebind resets the
         // animator so Play starts from the first frame.
         if (anim_inMissionText.GetCurrentAnimatorStateInfo(0).IsName("missionTextAni"))
@@ -95,7 +95,7 @@ public class MissionAniEvent : MonoBehaviour
             anim_inMissionText.Rebind();
             anim_inMissionText.Play("missionTextAni");
         }
-        missionText.text = s1;
+        missionText.text = text;
     }
 
     /// <summary>

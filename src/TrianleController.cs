@@ -91,7 +91,7 @@ public class TrianleController : MonoBehaviour {
 							GameController.instance.setBgNext (setColorMain.ToArray ());
 						}
 					}
-					DataManager.index = indexPos;
+					DataManager.lastPlacedSlot = indexPos;
 				}
 			} else if (isHeld) {
 				SoundManager.Play_TrianleFall ();
